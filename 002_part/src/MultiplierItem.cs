@@ -1,0 +1,66 @@
+using UnityEngine;
+
+/// <summary>
+/// Multiplier pickup. It is collected once per run and shown again on Restart.
+/// </summary>
+public class MultiplierItem : MonoBehaviour 
+{
+    public Vector3 offset;
+    public Vector3 rotationVelocity;
+    public float recycleOffset;
+    public float spawnChance;
+    bool spin_fx_active;
+    public int spin_fx_duration;
+    float spin_fx_duration_count;
+
+    public GameObject itemGuiGameObject;
+    Transform _transform;
+    public int ability_duration = 15;
+    public int multiplyFactor = 2;
+
+    void Awake () 
+    {
+        _transform = transform; 
+    }
+
+    // Use this for initialization
+    void Start () 
+    {
+        _transform = transform;
+        itemGuiGameObject = _transform.GetChild(0).gameObject; 
+
+        GameEventManager.Restart += RestartEvent;
+        GameEventManager.GameCleanUp += OnCleanUp;
+    }
+    
+     void OnCleanUp()
+    {
+        GameEventManager.Restart -= RestartEvent;
+        GameEventManager.GameCleanUp -= OnCleanUp;
+    }
+
+    void RestartEvent()
+    {
+        spin_fx_active = false;  
+        itemGuiGameObject.SetActive(true); 
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if(other.gameObject.tag != "Player")
+        {
+            return; 
+        }
+
+        // Only Restart clears the flag, so each run gives one trigger.
+        if(spin_fx_active)
+        {
+            return; 
+        }
+
+        spin_fx_duration_count = 0;
+        spin_fx_active = true;
+        GameEventManager.TriggerMultiplierItemCollected();
+        itemGuiGameObject.SetActive(false);
+    }
+}
