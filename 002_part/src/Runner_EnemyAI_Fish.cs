@@ -211,7 +211,7 @@ public class Runner_EnemyAI_Fish : MonoBehaviour
     {
         bool kill = false;
         // @NOTE AdvancedMovement class is also used for Runner
-        if (other.gameObject.GetComponent<Runner_AdvancedMovement>() != null && other.gameObject.GetComponent<Runner_AdvancedMovement>().bite_in_progess)
+        if (other.gameObject.GetComponent<AdvancedMovement>() != null && other.gameObject.GetComponent<AdvancedMovement>().bite_in_progess)
         {
             kill = true;
         }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 [RequireComponent(typeof(CharacterController))]
-public class Runner_AdvancedMovement : MonoBehaviour
+public class AdvancedMovement : MonoBehaviour
 {
 
     //controller vars
@@ -325,6 +325,19 @@ public class Runner_AdvancedMovement : MonoBehaviour
 	{
 		_isSwimming = swim;
 	}		
+	
+	/// <summary>
+	/// True at or above the water line; ActionPicker swims only below it.
+	/// </summary>
+	public bool IsAboveWaterLevel()
+	{
+		return transform.position.y >= Underwater.underwaterLevel;
+	}
+	
+	public Vector3 GetCurrentPosition()
+	{
+		return transform.position;
+	}
 	
 	//Actions
 	

@@ -1,0 +1,36 @@
+// Stand-in for Unity's engine: Application (scene loads at the end of the frame, platform Android, URLs printed).
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
+		WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+	}
+
+	public sealed class Application
+	{
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get { return true; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static bool runInBackground { get; set; }
+
+		public static int loadedLevel { get { return Runtime.loadedLevel; } }
+		public static string loadedLevelName { get { return Runtime.loadedLevelName; } }
+		public static int levelCount { get { return Runtime.scenes.Count; } }
+		public static bool isLoadingLevel { get { return Runtime.pendingLoad >= 0; } }
+
+		public static void LoadLevel(int index) { Runtime.RequestLoad(index, false); }
+		public static void LoadLevel(string name)
+		{
+			for (int i = 0; i < Runtime.scenes.Count; i++)
+				if (Runtime.scenes[i].Key == name) { Runtime.RequestLoad(i, false); return; }
+			Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+		}
+
+		public static void OpenURL(string url) { Debug.Write("OpenURL: " + url); }
+		public static void ExternalEval(string script) { Debug.Write("ExternalEval: " + script); }
+		public static void Quit() { Debug.Write("Quit"); }
+	}
+}

@@ -1,0 +1,113 @@
+// Stand-in for Unity's engine: colliders, Rigidbody, CharacterController and the contact records (state only; no physics simulation runs).
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+
+		// the point of the collider's world-space box nearest to the position
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			Vector3 c = transform.TransformPoint(LocalCenter);
+			Vector3 s = Vector3.Scale(LocalSize, transform.lossyScale) * 0.5f;
+			s = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+			return new Vector3(Mathf.Clamp(position.x, c.x - s.x, c.x + s.x), Mathf.Clamp(position.y, c.y - s.y, c.y + s.y), Mathf.Clamp(position.z, c.z - s.z, c.z + s.z));
+		}
+
+		internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
+		internal virtual Vector3 LocalSize { get { return Vector3.one; } }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { return size; } }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
+	}
+
+	// upright (Y axis) capsule
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		public float height = 2f;
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f); } }
+	}
+
+	public class CharacterController : Collider
+	{
+		public float radius = 0.5f;
+		public float height = 2f;
+		public Vector3 center;
+
+		// nothing to collide with, so never grounded
+		public bool isGrounded { get { return false; } }
+
+		// no collision world: the transform moves by the whole motion
+		public CollisionFlags Move(Vector3 motion)
+		{
+			transform.position = transform.position + motion;
+			return CollisionFlags.None;
+		}
+
+		internal override Vector3 LocalCenter { get { return center; } }
+		internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f); } }
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public Vector3 angularVelocity;
+		public float mass = 1f;
+		public bool useGravity = true;
+		public bool isKinematic;
+
+		// forces only change the kept velocity (over one 0.02 s physics step for continuous forces)
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic) return;
+			switch (mode)
+			{
+				case ForceMode.Force: velocity += force * (0.02f / mass); break;
+				case ForceMode.Acceleration: velocity += force * 0.02f; break;
+				case ForceMode.Impulse: velocity += force / mass; break;
+				case ForceMode.VelocityChange: velocity += force; break;
+			}
+		}
+	}
+
+	public struct ContactPoint
+	{
+		public Vector3 point;
+		public Vector3 normal;
+	}
+
+	// what the host hands to OnControllerColliderHit
+	public class ControllerColliderHit
+	{
+		public CharacterController controller;
+		public Collider collider;
+		public Vector3 point;
+		public Vector3 normal;
+		public Vector3 moveDirection;
+
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+	}
+}
