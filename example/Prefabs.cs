@@ -47,6 +47,30 @@ static class HostPrefabs
 		booster.AddComponent<Booster>();
 		Register("BoosterItem", booster);
 
+		// The turret fires its pooled bullets from gun1 and gun2. A bullet: child 0 its model, a trail, a rigidbody, a
+		// trigger, and the debris it scatters on a hit.
+		GameObject bullet = Item("Bullet");
+		bullet.AddComponent<Rigidbody>();
+		bullet.AddComponent<Bullet>().Prefab = Host.NewPrefab("BulletDebris");
+		Child(bullet, "Model", true).AddComponent<TrailRenderer>();
+		GameObject turret = Host.NewPrefab("GunItem");
+		ShootingItem shooting = turret.AddComponent<ShootingItem>();
+		shooting.bulletPrefab = bullet;
+		shooting.gun1 = Child(turret, "Gun1", true).transform;
+		shooting.gun1.localPosition = new Vector3(-1f, 0f, 0f);
+		shooting.gun2 = Child(turret, "Gun2", true).transform;
+		shooting.gun2.localPosition = new Vector3(1f, 0f, 0f);
+		Register("GunItem", turret);
+
+		// World 1's coral, with an enemy fish wandering by it: child 0 its skin, a sound for its kill, a trigger.
+		GameObject coral = Host.NewPrefab("CoralItem");
+		GameObject fish = Child(coral, "EnemyFish", true);
+		Trigger(fish);
+		fish.AddComponent<AudioSource>().clip = Resources.Load("Sounds/SFX/chars/piranha_sound1") as AudioClip;
+		fish.AddComponent<Runner_EnemyAI_Fish>();
+		Child(fish, "Skin", true);
+		Host.RegisterPrefab(Serialized + "World1/CoralItem", coral);
+
 		// One-per-run pickups: the script hides child 0, the pickup's model, when collected.
 		Register("HealthItem", Pickup<HealthItem>("HealthItem"));
 		Register("MagnetItem", Pickup<MagnetItem>("MagnetItem"));

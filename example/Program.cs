@@ -81,7 +81,73 @@ public static class GameHost
 		if (Managers.Screen.currentScreen == ScreenManager.Screens.Game && Managers.Screen.GameScreen != null)
 			screen += " / " + Managers.Screen.GameScreen.GameScreen;
 		int firstLine = shown.IndexOf('\n');
-		return firstLine < 0 ? shown + "\n" + screen : shown.Substring(0, firstLine + 1) + screen + shown.Substring(firstLine);
+		return (firstLine < 0 ? shown + "\n" + screen : shown.Substring(0, firstLine + 1) + screen + shown.Substring(firstLine)) + LevelLines() + EnemyLines() + GoalLines();
+	}
+
+	// While the goal panel shows: its 3D stars that are lit and the new-record stamp.
+	static string GoalLines()
+	{
+		GameObject goal = GameObject.Find("Managers/Main Camera/GUI/PANEL_GOAL");
+		if (goal == null) return "";
+		Transform stars = goal.transform.FindChild("stars");
+		int lit = 0;
+		for (int i = 0; i < stars.childCount; i++)
+			if (stars.GetChild(i).gameObject.activeSelf) lit++;
+		return "\ngoal panel: " + lit + " star(s)" + (goal.transform.FindChild("NewRecordStamp").gameObject.activeSelf ? ", new record stamp" : "");
+	}
+
+	// In a level: the run as GameManager keeps it (and the time-up label), the player's place and pitch (degrees, nose up
+	// positive), the camera's shake, the mine explosions, the level objects whose model is hidden and the emitting ones
+	// (NAME#N as touch numbers them).
+	static string LevelLines()
+	{
+		if (Managers.Game == null || Managers.Game.Player == null) return "";
+		GameManager game = Managers.Game;
+		List<string> abilities = new List<string>();
+		foreach (PlayerAbility ability in game.transform.FindChild("PlayerAbilities").GetComponents<PlayerAbility>())
+			if (ability.enabled) abilities.Add(ability.Type.ToString());
+		GameObject timeUp = GameObject.Find("EVENT_INFO_LABELS/TTF TIME UP");
+		Transform player = game.Player.transform;
+		float pitch = player.eulerAngles.x > 180f ? 360f - player.eulerAngles.x : -player.eulerAngles.x;
+		int explosions = 0;
+		foreach (Transform t in (Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+			if (t.gameObject.name == "MineExplosion(Clone)") explosions++;
+		List<string> hidden = new List<string>(), emitting = new List<string>();
+		GameObject level = GameObject.Find("LevelContainer");
+		Dictionary<string, int> numbers = new Dictionary<string, int>();
+		for (int i = 0; level != null && i < level.transform.childCount; i++)
+		{
+			Transform item = level.transform.GetChild(i);
+			string name = item.gameObject.name.Replace("(Clone)", "");
+			numbers[name] = numbers.ContainsKey(name) ? numbers[name] + 1 : 1;
+			Transform model = item.FindChild("Coin") ?? item.FindChild("Model") ?? item.FindChild("Mine") ?? item.FindChild("circles");
+			if (model != null && !model.gameObject.activeSelf) hidden.Add(name + "#" + numbers[name]);
+			foreach (ParticleEmitter emitter in item.GetComponentsInChildren<ParticleEmitter>())
+				if (emitter.emit) { emitting.Add(name + "#" + numbers[name]); break; }
+		}
+		return string.Format(CultureInfo.InvariantCulture,
+			"\ngame: {0} time {1:0.0}{2} score {3} health {4} abilities [{5}]\nplayer: {6} at ({7:0.00}, {8:0.00}, {9:0.00}) pitch {10:0.0}{11}{12}" +
+			"\nlevel: {13} objects; hidden [{14}]; emitting [{15}]",
+			game.State, game.GetTimeLeft(), timeUp != null && timeUp.activeInHierarchy ? " TIME UP" : "", game.GetScore_Value(),
+			game.GetHealthValue(), string.Join(" ", abilities), game.Player.name, player.position.x, player.position.y,
+			player.position.z, pitch, Camera.main != null && Camera.main.GetComponent<iTween>() != null ? " camera shaking" : "",
+			explosions > 0 ? " explosions " + explosions : "", level == null ? 0 : level.transform.childCount,
+			string.Join(" ", hidden), string.Join(" ", emitting));
+	}
+
+	// In a level holding them: how many of the turret's pooled bullets are in flight, and each enemy fish's place, "killed"
+	// once its skin is hidden.
+	static string EnemyLines()
+	{
+		string lines = "";
+		Bullet[] bullets = (Bullet[])UnityEngine.Object.FindObjectsOfType(typeof(Bullet));
+		if (bullets.Length > 0)
+			lines += "\nturret: " + Array.FindAll(bullets, b => b.enabledFlag).Length + " of " + bullets.Length + " bullets fired";
+		foreach (Runner_EnemyAI_Fish fish in (Runner_EnemyAI_Fish[])UnityEngine.Object.FindObjectsOfType(typeof(Runner_EnemyAI_Fish)))
+			lines += string.Format(CultureInfo.InvariantCulture, "\nfish: {0} at ({1:0.00}, {2:0.00}, {3:0.00}){4}", fish.name,
+				fish.transform.position.x, fish.transform.position.y, fish.transform.position.z,
+				fish.transform.GetChild(0).gameObject.activeSelf ? "" : " killed");
+		return lines;
 	}
 
 	static float[] Numbers(string text, int count)

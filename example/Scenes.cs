@@ -29,6 +29,9 @@ static class HostScenes
 		managers.SetActive(false);
 		managers.AddComponent<Managers>();                 // its RequireComponents add the other managers
 		managers.GetComponent<LevelManager>().fadeTextures = new Texture[] { new Texture2D(2, 2) };
+		GameObject touchControl = Host.NewPrefab("TouchControl");   // the steering controller ControlsManager instantiates
+		touchControl.AddComponent<TouchControl>();
+		managers.GetComponent<ControlsManager>().touchControlPrefab = touchControl;
 		managers.AddComponent<AdsScreenManager>();
 		managers.AddComponent<TapjoyManager>();
 		managers.AddComponent<LeaderboardManager>();

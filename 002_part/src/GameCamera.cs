@@ -24,7 +24,8 @@ public class GameCamera : MonoBehaviour
 		_myTransform = transform; 
 	}
 
-	void Start() 
+	// On each enable, not once at Start: the camera outlives the level, and each game's cleanup removes the handlers.
+	void OnEnable() 
 	{ 
 		if (target != null) 
 		{

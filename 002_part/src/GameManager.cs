@@ -476,7 +476,6 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		health_value += amount;
-		GameEventManager.TriggerPlayerHealthChange();
 		
 		if (health_value > 100) {
 			health_value = 100;
@@ -485,6 +484,8 @@ public class GameManager : MonoBehaviour {
 			health_value = 0;
 			GameEventManager.TriggerGameOver(true);
 		}
+		// Told after the clamp, so the HUD never shows more than 100 or less than 0.
+		GameEventManager.TriggerPlayerHealthChange();
 	}
 	
 	//MINE ITEM COLLECTED EVENT

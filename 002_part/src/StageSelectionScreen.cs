@@ -106,7 +106,7 @@ public class StageSelectionScreen : GenericScreen
 				backButton.pixelsFromTopLeft (0, 0);
 				backButton.onTouchUp += HandleBackButton_onTouchUp;
 				
-				backButtonText = Managers.Screen.textType1.addTextInstance (Managers.LocalizationText.Get ("play_label"), 0.0f, 0.0f, 0.2f * Managers.Screen.scaleToResolution, 
+				backButtonText = Managers.Screen.textType1.addTextInstance (Managers.LocalizationText.Get ("back_label"), 0.0f, 0.0f, 0.2f * Managers.Screen.scaleToResolution, 
 								1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 				// Centres the label horizontally under the back button, 20 pixels below it.
 				backButtonText.pixelsFromTopLeft ((int)backButton.height + 20, (int)(backButton.width * 0.5f - backButtonText.width * 0.5f));

@@ -23,7 +23,8 @@ public class Underwater : MonoBehaviour
         _transform = transform;
     }
 
-    void Start()
+    // On each enable, not once at Start: the camera outlives the level, and each game's cleanup cancels the checks.
+    void OnEnable()
     {
         Init();
         GameEventManager.GameCleanUp += OnCleanUp;
