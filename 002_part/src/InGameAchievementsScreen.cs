@@ -57,12 +57,14 @@ public class InGameAchievementsScreen : GenericScreen
     #endregion
 
     /// <summary>
-    /// Runs before every show; the panel is looked up only once and cached, while the UIToolkit
-    /// widgets are rebuilt on each activation and destroyed again in OnDeactivate.
+    /// Runs before every show and clears an earlier visit's reset mark; the panel is looked up only
+    /// once and cached, while the UIToolkit widgets are rebuilt on each activation and destroyed again
+    /// in OnDeactivate.
     /// </summary>
     public override void OnActivate()
     {
         enabled = true;
+        reset_performed_flag = false;
 
         if (panel == null)
         {

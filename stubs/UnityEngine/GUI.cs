@@ -30,6 +30,7 @@ namespace UnityEngine
 
 		static int textAreasDrawn;
 		static int focusedTextArea = -1;
+		static readonly List<Rect> pressedControls = new List<Rect>();
 
 		internal static List<string> LastFrameText = new List<string>();
 		internal static string TypedText;
@@ -57,6 +58,7 @@ namespace UnityEngine
 			currentSkin = null;
 			color = Color.white;
 			textAreasDrawn = 0;
+			if (InputState.down) pressedControls.Clear();
 			GUILayout.BeginFrame();
 			// A window not drawn in the last frame is gone.
 			foreach (int id in new List<int>(windowRects.Keys))
@@ -81,6 +83,7 @@ namespace UnityEngine
 			focusedTextArea = -1;
 			textAreasDrawn = 0;
 			windowOrder.Clear(); windowRects.Clear(); windowsDrawn.Clear();
+			pressedControls.Clear();
 			currentSkin = null;
 			color = Color.white;
 		}
@@ -227,7 +230,12 @@ namespace UnityEngine
 
 		static bool Hit(Rect r, Vector2 p) { return r.Contains(p) && current.clip.Contains(p) && !Hidden(p); }
 
-		static bool TapEndsIn(Rect r) { return InputState.up && Hit(r, ToGui(InputState.mouse)); }
+		// As Unity's hot control: a release counts only on a control that the press began on while it was drawn.
+		static bool TapEndsIn(Rect r)
+		{
+			if (InputState.down && Hit(r, ToGui(InputState.mouse))) pressedControls.Add(r);
+			return InputState.up && Hit(r, ToGui(InputState.mouse)) && pressedControls.Contains(r);
+		}
 
 		static void Record(string kind, string text, GUIStyle style, Rect r, string value = null)
 		{
