@@ -365,7 +365,6 @@ public class UISpriteAnimation
 {
 	readonly UISprite sprite;
 	readonly string[] frames;
-	readonly float frameTime;
 	int index, direction = 1, loopsLeft;
 
 	public bool loopReverse;
@@ -375,7 +374,6 @@ public class UISpriteAnimation
 	internal UISpriteAnimation(UISprite sprite, float frameTime, string[] frames)
 	{
 		this.sprite = sprite;
-		this.frameTime = frameTime;
 		this.frames = frames ?? new string[0];
 	}
 
@@ -415,7 +413,6 @@ public class UISpriteAnimation
 public class UIButton : UISprite
 {
 	readonly string normalFrame;
-	readonly string highlightedFrame;
 
 	public UIEdgeOffsets highlightedTouchOffsets;
 	public event Action<UIButton> onTouchUp;
@@ -423,7 +420,6 @@ public class UIButton : UISprite
 	UIButton(string normal, string highlighted) : base(normal)
 	{
 		normalFrame = normal;
-		highlightedFrame = highlighted;
 	}
 
 	public static UIButton create(UIToolkit manager, string filename, string highlightedFilename)
@@ -492,7 +488,6 @@ public class UIToggleButton : UISprite
 
 public class UISlider : UIObject
 {
-	readonly string knobFrame, trackFrame;
 	float _value;
 
 	public UIEdgeOffsets highlightedTouchOffsets;
@@ -500,8 +495,6 @@ public class UISlider : UIObject
 
 	UISlider(string knob, string track)
 	{
-		knobFrame = knob;
-		trackFrame = track;
 	}
 
 	/// <summary>Made in the first toolkit; the last argument's meaning is not known from the callers and it is ignored.</summary>

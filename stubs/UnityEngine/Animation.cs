@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2 }
 
 	public class AnimationClip : Object
 	{
@@ -16,7 +16,6 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public string name;
 		public bool enabled;
-		public float speed = 1f;
 		public float time;
 		public WrapMode wrapMode;
 
@@ -36,11 +35,7 @@ namespace UnityEngine
 			set { mode = value; foreach (AnimationState s in States()) s.wrapMode = value; }
 		}
 
-		public AnimationState this[string name] { get { return Find(name); } }
-
 		public bool isPlaying { get { return States().Exists(s => s.enabled); } }
-
-		public bool IsPlaying(string name) { AnimationState s = Find(name); return s != null && s.enabled; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{

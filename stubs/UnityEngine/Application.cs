@@ -3,23 +3,18 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
-		WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+		IPhonePlayer = 8, Android = 11
 	}
 
 	public sealed class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		public static int loadedLevel { get { return Runtime.loadedLevel; } }
 		public static string loadedLevelName { get { return Runtime.loadedLevelName; } }
 		public static int levelCount { get { return Runtime.scenes.Count; } }
-		public static bool isLoadingLevel { get { return Runtime.pendingLoad >= 0; } }
 
 		public static void LoadLevel(int index) { Runtime.RequestLoad(index, false); }
 		public static void LoadLevel(string name)
@@ -31,6 +26,5 @@ namespace UnityEngine
 
 		public static void OpenURL(string url) { Debug.Write("OpenURL: " + url); }
 		public static void ExternalEval(string script) { Debug.Write("ExternalEval: " + script); }
-		public static void Quit() { Debug.Write("Quit"); }
 	}
 }

@@ -60,25 +60,20 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
 		public Texture2D(int width, int height) { w = width; h = height; }
 	}
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture() { }
-		public RenderTexture(int width, int height, int depth) { w = width; h = height; }
 	}
 
 	public class TextAsset : Object
 	{
 		readonly string content;
 
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { content = text ?? ""; }
 
 		public string text { get { return content; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
 
 		public override string ToString() { return content; }
 	}

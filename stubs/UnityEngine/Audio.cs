@@ -1,7 +1,7 @@
 // Stand-in for Unity's engine: AudioSource, AudioListener and AudioClip (play state only, no sound output).
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1 }
 
 	public class AudioClip : Object
 	{
@@ -18,7 +18,6 @@ namespace UnityEngine
 
 		public AudioClip clip;
 		public bool loop;
-		public bool mute;
 		public bool bypassEffects;
 		public float pitch = 1f;
 		public float panLevel = 1f;

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
-		public float depth;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 
 		// the first enabled camera on an active object tagged "MainCamera"
@@ -25,7 +23,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float range = 10f;
-		public float intensity = 1f;
 		public Color color = Color.white;
 	}
 

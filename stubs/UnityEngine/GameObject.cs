@@ -18,10 +18,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool register)
 		{
 			this.name = name;
@@ -36,7 +32,6 @@ namespace UnityEngine
 		public string tag { get { return tagName; } set { tagName = string.IsNullOrEmpty(value) ? "Untagged" : value; } }
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
-		public bool CompareTag(string tag) { return tagName == tag; }
 
 		public bool activeSelf { get { return activeFlag; } }
 		public bool activeInHierarchy
@@ -48,17 +43,11 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInHierarchy;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
 		{
 			if (activeFlag == value) return;
 			activeFlag = value;
 			if (!destroyed) Runtime.Refresh(this);
-		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in cachedTransform.SelfAndDescendants()) t.gameObject.activeFlag = state;
-			Runtime.Refresh(this);
 		}
 
 		// Components
@@ -92,33 +81,11 @@ namespace UnityEngine
 			foreach (Component c in components) if (!c.destroyed && c is T t) return t;
 			return default(T);
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (!c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-			return null;
-		}
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
 			foreach (Component c in components) if (!c.destroyed && c is T t) list.Add(t);
 			return list.ToArray();
-		}
-		public Component GetComponentInChildren(Type type)
-		{
-			foreach (Transform t in cachedTransform.SelfAndDescendants())
-				if (t.gameObject.activeInHierarchy)
-				{
-					Component c = t.gameObject.GetComponent(type);
-					if (c != null) return c;
-				}
-			return null;
 		}
 		public T GetComponentInChildren<T>()
 		{
@@ -130,13 +97,6 @@ namespace UnityEngine
 				}
 			return default(T);
 		}
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Transform t in cachedTransform.SelfAndDescendants())
-				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents(type));
-			return list.ToArray();
-		}
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> list = new List<T>();
@@ -144,16 +104,6 @@ namespace UnityEngine
 				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
 			return list.ToArray();
 		}
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = cachedTransform; t != null; t = t.parent)
-			{
-				Component c = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent(type) : null;
-				if (c != null) return c;
-			}
-			return null;
-		}
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
 		// Unity 3/4 shortcuts: GetComponent of that type.
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -164,11 +114,8 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		// Messages: the named method on every MonoBehaviour of this object.
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -180,26 +127,6 @@ namespace UnityEngine
 					received |= Runtime.Call(mb, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (Transform t in cachedTransform.SelfAndDescendants())
-			{
-				if (!t.gameObject.activeInHierarchy) continue;
-				foreach (Component c in t.gameObject.components.ToArray())
-					if (c is MonoBehaviour mb && !mb.destroyed)
-						received |= Runtime.Call(mb, methodName, value);
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = cachedTransform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public void SampleAnimation(AnimationClip clip, float time) { }
@@ -228,7 +155,6 @@ namespace UnityEngine
 				if (go.tagName == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -44,7 +43,7 @@ namespace UnityEngine
 			mouse = p; pressPosition = p;
 			held = true; down = true;
 			hasTouch = true;
-			touch = new Touch { fingerId = 0, position = p, deltaPosition = Vector2.zero, deltaTime = 0f, tapCount = 1, phase = TouchPhase.Began };
+			touch = new Touch { fingerId = 0, position = p, deltaPosition = Vector2.zero, deltaTime = 0f, phase = TouchPhase.Began };
 			framesSinceChange = 0;
 		}
 

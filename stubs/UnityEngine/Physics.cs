@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum CollisionFlags { None = 0 }
 
 	public class Collider : Component
 	{
@@ -31,14 +31,6 @@ namespace UnityEngine
 		internal override Vector3 LocalSize { get { return size; } }
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override Vector3 LocalCenter { get { return center; } }
-		internal override Vector3 LocalSize { get { return Vector3.one * radius * 2f; } }
-	}
-
 	// upright (Y axis) capsule
 	public class CapsuleCollider : Collider
 	{
@@ -54,9 +46,6 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float height = 2f;
 		public Vector3 center;
-
-		// nothing to collide with, so never grounded
-		public bool isGrounded { get { return false; } }
 
 		// no collision world: the transform moves by the whole motion
 		public CollisionFlags Move(Vector3 motion)
@@ -74,11 +63,9 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float mass = 1f;
-		public bool useGravity = true;
 		public bool isKinematic;
 
 		// forces only change the kept velocity (over one 0.02 s physics step for continuous forces)
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
@@ -95,17 +82,13 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point;
-		public Vector3 normal;
 	}
 
 	// what the host hands to OnControllerColliderHit
 	public class ControllerColliderHit
 	{
-		public CharacterController controller;
 		public Collider collider;
 		public Vector3 point;
-		public Vector3 normal;
-		public Vector3 moveDirection;
 
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }

@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		static readonly System.Random rng = new System.Random();
 
-		public static float value { get { return (float)rng.NextDouble(); } }
-
 		// float range: both ends included
 		public static float Range(float min, float max)
 		{
@@ -19,15 +17,6 @@ namespace UnityEngine
 			if (min == max) return min;
 			if (max < min) return max + 1 + rng.Next(min - max);
 			return rng.Next(min, max);
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float a = value * Mathf.PI * 2f, r = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r);
-			}
 		}
 	}
 }

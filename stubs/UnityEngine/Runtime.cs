@@ -290,12 +290,6 @@ namespace UnityEngine
 				if (e.owner == owner && (method == null || e.method == method)) e.cancelled = true;
 			invokes.RemoveAll(e => e.cancelled);
 		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeEntry e in invokes)
-				if (!e.cancelled && e.owner == owner && (method == null || e.method == method)) return true;
-			return false;
-		}
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in invokes.ToArray())
@@ -559,7 +553,6 @@ namespace UnityEngine
 			pendingDestroys.RemoveAll(p => !Object.IsAlive(p.Key));
 			loadedLevel = index;
 			loadedLevelName = scenes[index].Key;
-			Time.levelLoadTimeD = Time.timeD;
 			try { scenes[index].Value?.Invoke(); }
 			catch (Exception e) { Debug.LogException(e); }
 			if (!initial) Broadcast("OnLevelWasLoaded", index);

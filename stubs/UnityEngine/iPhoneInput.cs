@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public enum iPhoneTouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum iPhoneOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum iPhoneOrientation { Unknown = 0, LandscapeLeft = 3 }
 
 	public class iPhoneTouch
 	{
