@@ -223,16 +223,8 @@ public class AdsAndStoreTests : IDisposable
 		return TapjoyPlugin.Requests.Count(r => r.StartsWith(request));
 	}
 
-	// Taps the centre of the first shown line that starts with the given text; returns what the tap printed.
-	static string TapLine(string start)
-	{
-		string line = Play.Show().Split('\n').FirstOrDefault(l => l.StartsWith(start));
-		Assert.True(line != null, "not shown: " + start + "\n" + Play.Show());
-		Match m = Regex.Match(line, @"@(-?[\d.]+),(-?[\d.]+),([\d.]+),([\d.]+)");
-		float x = float.Parse(m.Groups[1].Value) + float.Parse(m.Groups[3].Value) / 2;
-		float y = float.Parse(m.Groups[2].Value) + float.Parse(m.Groups[4].Value) / 2;
-		return Play.Do(FormattableString.Invariant($"tap {x} {y}"), "run 0.5");
-	}
+	// Taps the centre of the first shown line starting with the given text, runs 0.5 s; returns what the tap printed.
+	static string TapLine(string start) { return Play.TapLine(start, 0.5f); }
 
 	static void OpenFreeCoins()
 	{

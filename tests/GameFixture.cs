@@ -1,5 +1,8 @@
-// Test helpers: a fresh launch of the game through the host, and the lines it shows.
+// Test helpers: a fresh launch of the game through the host, the lines it shows, and taps on them.
+using System;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -29,5 +32,48 @@ static class Play
 	public static string Show()
 	{
 		return GameHost.Execute("show");
+	}
+
+	/// <summary>The first shown line starting with START ("button play @", "label \"Shield\""); asserts one.</summary>
+	public static string Line(string start) { return LineIn(Show(), start); }
+
+	/// <summary>The same in a SHOWN text (Host.Show()'s, where no game runs).</summary>
+	public static string LineIn(string shown, string start)
+	{
+		string line = shown.Split('\n').FirstOrDefault(l => l.StartsWith(start));
+		Assert.True(line != null, "no line starting with " + start + " in\n" + shown);
+		return line;
+	}
+
+	/// <summary>The x, y, width and height of a shown line's " @x,y,w,h" (an " a=0.50" may follow it).</summary>
+	public static int[] RectOf(string line)
+	{
+		Match m = Regex.Match(line.Substring(line.LastIndexOf(" @") + 1), @"^@(-?\d+),(-?\d+),(-?\d+),(-?\d+)");
+		Assert.True(m.Success, "no rectangle in " + line);
+		return Enumerable.Range(1, 4).Select(i => int.Parse(m.Groups[i].Value)).ToArray();
+	}
+
+	/// <summary>The point ACROSS of the way along a line's rectangle, half way down (by default its centre).</summary>
+	public static Vector2 Centre(string line, float across = 0.5f)
+	{
+		int[] r = RectOf(line);
+		return new Vector2(r[0] + r[2] * across, r[1] + r[3] / 2f);
+	}
+
+	/// <summary>Taps the centre of Line(START), then runs SECONDS; returns what the tap printed.</summary>
+	public static string TapLine(string start, float seconds = 0f)
+	{
+		string line = Line(start);
+		Vector2 p = Centre(line);
+		string printed = GameHost.Execute(FormattableString.Invariant($"tap {p.x} {p.y}"));
+		if (seconds > 0f) GameHost.Execute("run " + seconds.ToString(CultureInfo.InvariantCulture));
+		return printed;
+	}
+
+	/// <summary>Runs 0.1 s at a time until DONE holds, for at most SECONDS; fails if it does not.</summary>
+	public static void RunUntil(Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.1f) Do("run 0.1");
+		Assert.True(done());
 	}
 }

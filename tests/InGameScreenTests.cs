@@ -11,46 +11,40 @@ public class InGameScreenTests
 {
 	// ---- helpers -------------------------------------------------------------------------------------------------
 
-	// Taps the centre of the first Show() line of this kind ("button", "toggle") whose frame name, label or [style]
-	// is NAME.
-	static void Tap(string name, string kind = "button")
-	{
-		string line = Play.Show().Split('\n').First(l => l.StartsWith(kind + " ") &&
-			(l.StartsWith(kind + " " + name + " ") || l.Contains("\"" + name + "\" @") || l.Contains(name + " @")));
-		int[] r = line.Substring(line.LastIndexOf('@') + 1).Split(',').Select(int.Parse).ToArray();
-		Play.Do("tap " + (r[0] + r[2] / 2) + " " + (r[1] + r[3] / 2), "run 0.1");
-	}
-
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.1f) Play.Do("run 0.1");
-		Assert.True(done());
-	}
+	// Taps the centre of the first shown line that starts with this text ("button play @", "button \"\" [ConfigBtn]"),
+	// then runs 0.1 s.
+	static void Tap(string start) { Play.TapLine(start, 0.1f); }
 
 	static GameScreenManager.GameScreens Current { get { return Managers.Screen.GameScreen.GameScreen; } }
 
-	static void WaitFor(GameScreenManager.GameScreens screen, float seconds = 20) { RunUntil(() => Current == screen, seconds); }
+	static void WaitFor(GameScreenManager.GameScreens screen, float seconds = 20) { Play.RunUntil(() => Current == screen, seconds); }
 
-	// Main menu Play, the character's Play, the stage's Play (the stage the progress opens on), then the run once the
-	// intro ends. With world progress past 0 the start screen's promotion comes first; its Play goes back to the start.
+	// Main menu Play, the character's Play, the stage's Play (the stage the progress opens on).
+	static void PlayFromMenu()
+	{
+		Tap("button play @"); Play.Do("run 1");
+		Tap("button play @"); Play.Do("run 1");
+		Tap("button play @");
+	}
+
+	// PlayFromMenu, then the run once the intro ends. With world progress past 0 the start screen's promotion comes
+	// first; its Play goes back to the start.
 	static void ToRun(bool fresh = true)
 	{
 		if (fresh) Play.FreshBoot(); else Play.Boot();
-		Tap("play"); Play.Do("run 1");
-		Tap("play"); Play.Do("run 1");
-		Tap("play");
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run || Play.Show().Contains("screen: Game / ShopPromotion")
+		PlayFromMenu();
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run || Play.Show().Contains("screen: Game / ShopPromotion")
 			|| Play.Show().Contains("screen: Game / OutOfCoins"), 15);
-		if (Managers.Game.State != GameManager.GameState.Run) { Tap("play"); RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10); }
+		if (Managers.Game.State != GameManager.GameState.Run) { Tap("button play @"); Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10); }
 	}
 
 	// The goal's sequence through to its buttons, closing the new-achievement screen on the way if one shows.
 	static void ToGoalButtons()
 	{
 		Play.Do("touch GoalItem");
-		RunUntil(() => Play.Show().Contains("[InGameProceedBtn]") || Current == GameScreenManager.GameScreens.NewAchievement, 25);
-		if (Current == GameScreenManager.GameScreens.NewAchievement) Tap("play");
-		RunUntil(() => Play.Show().Contains("[InGameProceedBtn]"), 5);
+		Play.RunUntil(() => Play.Show().Contains("[InGameProceedBtn]") || Current == GameScreenManager.GameScreens.NewAchievement, 25);
+		if (Current == GameScreenManager.GameScreens.NewAchievement) Tap("button play @");
+		Play.RunUntil(() => Play.Show().Contains("[InGameProceedBtn]"), 5);
 	}
 
 	static void Prefs(params (string key, int value)[] values)
@@ -73,7 +67,7 @@ public class InGameScreenTests
 	{
 		ToRun();
 		Play.Do("touch MineItem", "touch CoinItem");
-		Tap("pause");
+		Tap("button pause @");
 		float left = Managers.Game.GetTimeLeft();
 		Assert.Contains("screen: Game / Pause", Play.Show());
 		Assert.Equal(0f, Time.timeScale);
@@ -81,40 +75,39 @@ public class InGameScreenTests
 		Assert.Equal(left, Managers.Game.GetTimeLeft());
 
 		// Settings: the config panel replaces the pause buttons; its music toggle and quality box apply and save.
-		Tap("[ConfigBtn]");
+		Tap("button \"\" [ConfigBtn]");
 		Assert.DoesNotContain("[InGameMenuBtn]", Play.Show());
-		Tap("music_on", "toggle");
-		Tap("emptyUp", "toggle");
-		string slider = Play.Show().Split('\n').First(l => l.StartsWith("slider "));
-		int[] track = slider.Substring(slider.LastIndexOf('@') + 1).Split(',').Select(int.Parse).ToArray();
+		Tap("toggle music_on ");
+		Tap("toggle emptyUp ");
+		int[] track = Play.RectOf(Play.Line("slider "));
 		Play.Do("tap " + (track[0] + track[2] - 2) + " " + (track[1] + track[3] / 2), "run 0.1");
 		Assert.True(Managers.Settings.LoadGameSettings_AudioVolume() > 0.9f);
 		Assert.Equal(Managers.Settings.LoadGameSettings_AudioVolume(), AudioListener.volume);
 		Assert.False(Managers.Settings.LoadGameSettings_IsMusicEnabled());
 		Assert.Equal(1, Managers.Settings.LoadGameSettings_GraphicsQuality());
 		Assert.Equal(5, QualitySettings.GetQualityLevel());
-		Tap("[ConfigBtn]");
+		Tap("button \"\" [ConfigBtn]");
 		Assert.Contains("[InGameMenuBtn]", Play.Show());
 
 		// Shop, Achievements and Leaderboard, each back to the pause screen with its Play.
-		foreach (string button in new[] { "[InGameShopBtn]", "Achievements", "Leaderboard" })
+		foreach (string button in new[] { "button \"\" [InGameShopBtn]", "button \"Achievements\"", "button \"Leaderboard\"" })
 		{
 			Tap(button);
 			Assert.NotEqual(GameScreenManager.GameScreens.Pause, Current);
-			Tap("play");
+			Tap("button play @");
 			Assert.Equal(GameScreenManager.GameScreens.Pause, Current);
 		}
 
 		// Pressed again: the run goes on from where it was.
-		Tap("pause");
+		Tap("button pause @");
 		Assert.Equal(GameScreenManager.GameScreens.Run, Current);
 		Assert.Equal(1f, Time.timeScale);
 		Play.Do("run 1");
 		Assert.InRange(Managers.Game.GetTimeLeft(), left - 1.3f, left - 1f);
 
 		// Restart: score, health and clock reset, the pickups back.
-		Tap("pause");
-		Tap("[InGameRestartBtn]");
+		Tap("button pause @");
+		Tap("button \"\" [InGameRestartBtn]");
 		Play.Do("run 0.5");
 		Assert.Equal(GameScreenManager.GameScreens.Start, Current);
 		Assert.Equal((0, 100, 30f), (Managers.Game.GetScore_Value(), Managers.Game.GetHealthValue(), Managers.Game.GetTimeLeft()));
@@ -122,10 +115,10 @@ public class InGameScreenTests
 		Assert.True(LevelObject("CoinItem").transform.FindChild("Coin").gameObject.activeSelf);
 
 		// Menu: back to the main menu scene.
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
-		Tap("pause");
-		Tap("[InGameMenuBtn]");
-		RunUntil(() => Play.Show().Contains("screen: MainMenu"), 10);
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
+		Tap("button pause @");
+		Tap("button \"\" [InGameMenuBtn]");
+		Play.RunUntil(() => Play.Show().Contains("screen: MainMenu"), 10);
 		Assert.Contains("scene: MainMenu", Play.Show());
 	}
 
@@ -142,10 +135,10 @@ public class InGameScreenTests
 		Assert.Contains("text \"200 gold\"", shown);
 
 		// 200 is not more than 200: the shop opens on its money page; its Play returns to the game-over buttons.
-		Tap("promote_revive");
+		Tap("button promote_revive @");
 		Assert.Equal(GameScreenManager.GameScreens.Shop, Current);
 		Assert.Contains("label \"Free gold\"", Play.Show());
-		Tap("play");
+		Tap("button play @");
 		Play.Do("run 0.1");
 		Assert.Equal(GameScreenManager.GameScreens.Failed, Current);
 		Assert.Contains("[InGameRestartBtn]", Play.Show());
@@ -153,13 +146,13 @@ public class InGameScreenTests
 
 		// Restart as in pause; then the clock runs out, and with 201 gold Revive brings the run back: 10 more
 		// seconds, full health.
-		Tap("[InGameRestartBtn]");
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
+		Tap("button \"\" [InGameRestartBtn]");
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
 		Play.Do("touch MineItem");
 		PlayerPrefs.SetInt("Player Bank - Gold", 201);
 		WaitFor(GameScreenManager.GameScreens.Failed, 35);
 		Assert.True(Managers.Game.GetTimeLeft() <= 0f);
-		Tap("promote_revive");
+		Tap("button promote_revive @");
 		Assert.Equal(GameScreenManager.GameScreens.Run, Current);
 		Assert.Equal(GameManager.GameState.Run, Managers.Game.State);
 		Assert.Equal(100, Managers.Game.GetHealthValue());
@@ -167,9 +160,9 @@ public class InGameScreenTests
 
 		// Menu from the game-over screen leaves the level.
 		WaitFor(GameScreenManager.GameScreens.Failed, 15);
-		RunUntil(() => Play.Show().Contains("[InGameMenuBtn]"), 12);
-		Tap("[InGameMenuBtn]");
-		RunUntil(() => Play.Show().Contains("screen: MainMenu"), 10);
+		Play.RunUntil(() => Play.Show().Contains("[InGameMenuBtn]"), 12);
+		Tap("button \"\" [InGameMenuBtn]");
+		Play.RunUntil(() => Play.Show().Contains("screen: MainMenu"), 10);
 	}
 
 	[Fact]
@@ -181,17 +174,17 @@ public class InGameScreenTests
 		Assert.Equal(GameScreenManager.GameScreens.Goal, Current);
 
 		// The score counts up to the run's score, then on to the score with the time bonus.
-		RunUntil(() => GoalScreen.visibleLevelScore > 0, 6);
+		Play.RunUntil(() => GoalScreen.visibleLevelScore > 0, 6);
 		Assert.True(GoalScreen.visibleLevelScore < score);
-		RunUntil(() => GoalScreen.visibleLevelScore == score, 3);
+		Play.RunUntil(() => GoalScreen.visibleLevelScore == score, 3);
 		Assert.Contains("label \"" + score + "\"", Play.Show());
 
 		// Stars for 1-1's thresholds 10/35/60: 3 + 29 x 2 = 61 is three.
 		Assert.Equal(61, score);
-		RunUntil(() => Active("PANEL_GOAL/stars/star3"), 3);
+		Play.RunUntil(() => Active("PANEL_GOAL/stars/star3"), 3);
 
 		// The record, its place on the leaderboard, the next stage and the coins are saved.
-		RunUntil(() => Play.Show().Contains("1st place"), 6);
+		Play.RunUntil(() => Play.Show().Contains("1st place"), 6);
 		Assert.True(Active("PANEL_GOAL/NewRecordStamp"));
 		Assert.Equal(61, PlayerPrefs.GetInt("Level Score - 0_0"));
 		Assert.Equal(3, PlayerPrefs.GetInt("Level Rank - 0_0"));
@@ -204,22 +197,22 @@ public class InGameScreenTests
 		Assert.Contains("label \"+50\"", Play.Show());
 		Assert.False(Managers.Settings.LoadAchievementLockedStatus(0));
 		Assert.Equal((53, 1), (Managers.Settings.LoadBankStatus_Gold(), Managers.Settings.LoadBankStatus_Pearls()));
-		Tap("play");
+		Tap("button play @");
 		Assert.Equal(GameScreenManager.GameScreens.Goal, Current);
 		Assert.Contains("[InGameProceedBtn]", Play.Show());
 
 		// Restart replays 1-1: no coins and a lower score, so no stamp and the record stays; Next starts 1-2.
-		Tap("[InGameRestartBtn]");
+		Tap("button \"\" [InGameRestartBtn]");
 		Play.Do("run 0.5");
 		Assert.Equal(GameScreenManager.GameScreens.Start, Current);
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
 		ToGoalButtons();
 		Assert.False(Active("PANEL_GOAL/NewRecordStamp"));
 		Assert.Equal(61, PlayerPrefs.GetInt("Level Score - 0_0"));
 		Assert.Equal("61", PlayerPrefs.GetString("LEADERBOARD - RESULTS - STAGE 0_0"));
 		Assert.Equal(53, Managers.Settings.LoadBankStatus_Gold());
-		Tap("[InGameProceedBtn]");
-		RunUntil(() => Current == GameScreenManager.GameScreens.Start && Play.Show().Contains("text \"Level 1-2\""), 10);
+		Tap("button \"\" [InGameProceedBtn]");
+		Play.RunUntil(() => Current == GameScreenManager.GameScreens.Start && Play.Show().Contains("text \"Level 1-2\""), 10);
 	}
 
 	[Fact]
@@ -227,34 +220,34 @@ public class InGameScreenTests
 	{
 		ToRun();
 		WaitFor(GameScreenManager.GameScreens.Failed, 35);
-		RunUntil(() => Play.Show().Contains("[InGameShopBtn]"), 12);
-		foreach (string button in new[] { "[InGameShopBtn]", "Achievements", "Leaderboard" })
+		Play.RunUntil(() => Play.Show().Contains("[InGameShopBtn]"), 12);
+		foreach (string button in new[] { "button \"\" [InGameShopBtn]", "button \"Achievements\"", "button \"Leaderboard\"" })
 		{
 			Tap(button);
 			Assert.NotEqual(GameScreenManager.GameScreens.Failed, Current);
-			Tap("play");
+			Tap("button play @");
 			Assert.Equal(GameScreenManager.GameScreens.Failed, Current);
 			Assert.Contains("[InGameRestartBtn]", Play.Show());
 		}
 
-		Tap("[InGameRestartBtn]");
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
+		Tap("button \"\" [InGameRestartBtn]");
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
 		ToGoalButtons();
-		Tap("Leaderboard");
+		Tap("button \"Leaderboard\"");
 		Assert.Contains("label \"Level 1-1   " + PlayerPrefs.GetInt("Level Score - 0_0"), Play.Show());
-		Tap("play");
+		Tap("button play @");
 		Assert.Equal(GameScreenManager.GameScreens.Goal, Current);
 		// From the achievements, its shop button and back twice: the goal again.
-		Tap("Achievements");
-		Tap("shop_btn");
+		Tap("button \"Achievements\"");
+		Tap("button shop_btn @");
 		Assert.Equal(GameScreenManager.GameScreens.Shop, Current);
-		Tap("play");
+		Tap("button play @");
 		Assert.Equal(GameScreenManager.GameScreens.Achievements, Current);
-		Tap("play");
+		Tap("button play @");
 		Assert.Equal(GameScreenManager.GameScreens.Goal, Current);
-		Tap("Shop");
+		Tap("button \"Shop\"");
 		Assert.Contains("label \"Speed Boost\"", Play.Show());
-		Tap("play");
+		Tap("button play @");
 		Assert.Equal(GameScreenManager.GameScreens.Goal, Current);
 		Assert.Contains("[InGameProceedBtn]", Play.Show());
 	}
@@ -266,39 +259,35 @@ public class InGameScreenTests
 		// on the way), whose Play returns to the start screen.
 		Prefs(("World Index", 1), ("Player Bank - Gold", 100));
 		Play.Boot();
-		Tap("play"); Play.Do("run 1");
-		Tap("play"); Play.Do("run 1");
-		Tap("play");
+		PlayFromMenu();
 		WaitFor(GameScreenManager.GameScreens.ShopPromotion, 10);
-		foreach (string button in new[] { "promote_speed", "promote_shield", "promote_magnet", "shop_btn" })
+		foreach (string button in new[] { "button promote_speed @", "button promote_shield @", "button promote_magnet @", "button shop_btn @" })
 		{
 			WaitFor(GameScreenManager.GameScreens.ShopPromotion, 2);
 			Tap(button);
 			Assert.Equal(GameScreenManager.GameScreens.Shop, Current);
 			Assert.Contains("label \"Speed Boost\"", Play.Show());
 			Assert.Equal(100, Managers.Settings.LoadBankStatus_Gold());
-			Tap("play");
+			Tap("button play @");
 			Assert.Equal(GameScreenManager.GameScreens.Start, Current);
 			Play.Do("run 0.2");
-			Tap("pause");
-			Tap("[InGameRestartBtn]");
+			Tap("button pause @");
+			Tap("button \"\" [InGameRestartBtn]");
 		}
 		WaitFor(GameScreenManager.GameScreens.ShopPromotion, 2);
-		Tap("play");
+		Tap("button play @");
 		Assert.Equal(GameScreenManager.GameScreens.Start, Current);
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
 
 		// With a boost in stock and little gold: the out-of-coins promotion; its shop button opens the money page.
 		Prefs(("World Index", 1), ("Player Shop Item Stock - 0_0", 1));
 		Play.Boot();
-		Tap("play"); Play.Do("run 1");
-		Tap("play"); Play.Do("run 1");
-		Tap("play");
+		PlayFromMenu();
 		WaitFor(GameScreenManager.GameScreens.OutOfCoins, 10);
-		Tap("shop_btn");
+		Tap("button shop_btn @");
 		Assert.Equal(GameScreenManager.GameScreens.Shop, Current);
 		Assert.Contains("label \"Free gold\"", Play.Show());
-		Tap("play");
+		Tap("button play @");
 		Assert.Equal(GameScreenManager.GameScreens.Start, Current);
 	}
 
@@ -364,8 +353,8 @@ public class InGameScreenTests
 		ToRun(false);
 		Assert.Equal((1, 1), (Managers.Settings.LoadCurrentWorldIndex(), Managers.Settings.LoadCurrentStageIndex()));
 		ToGoalButtons();
-		Tap("[InGameProceedBtn]");
-		RunUntil(() => Play.Show().Contains("scene: CreditsScene"), 10);
+		Tap("button \"\" [InGameProceedBtn]");
+		Play.RunUntil(() => Play.Show().Contains("scene: CreditsScene"), 10);
 		Assert.Equal(ScreenManager.Screens.AboutCredits, Managers.Screen.currentScreen);
 	}
 
@@ -445,9 +434,9 @@ public class InGameScreenTests
 		Assert.Empty(shop.FindShopItemWithStock());
 		ToRun(false);
 		Assert.Equal(1, Managers.Data.ShopItems.shop_items[0][0].stock);
-		Tap("pause");
-		Tap("[InGameShopBtn]");
-		Tap("Speed Boost", "label");
+		Tap("button pause @");
+		Tap("button \"\" [InGameShopBtn]");
+		Tap("label \"Speed Boost\"");
 		Assert.Equal(2, Managers.Settings.LoadPlayerShopItemStock("0_0"));
 		Assert.Equal(20, Managers.Settings.LoadBankStatus_Gold());
 	}
@@ -459,23 +448,21 @@ public class InGameScreenTests
 		// the level for the main menu.
 		Prefs(("Player Bank - Gold", 70), ("Stage Index", 1));
 		ToRun(false);
-		Tap("pause");
-		Tap("Achievements");
+		Tap("button pause @");
+		Tap("button \"Achievements\"");
 		Play.Do("drag 400 500 400 200", "run 1", "drag 400 500 400 200", "run 1", "drag 400 500 400 200", "run 1");
-		Tap("[Achievements_ResetRow]");
-		Tap("Reset");
+		Tap("button \"\" [Achievements_ResetRow]");
+		Tap("button \"Reset\"");
 		Assert.Equal((0, 0), (Managers.Settings.LoadBankStatus_Gold(), Managers.Settings.LoadStageProgressIndex()));
-		Tap("play");
-		RunUntil(() => Play.Show().Contains("screen: MainMenu"), 10);
+		Tap("button play @");
+		Play.RunUntil(() => Play.Show().Contains("screen: MainMenu"), 10);
 
 		// The next visit to the screen, in the next level, goes back to the pause screen again.
-		Tap("play"); Play.Do("run 1");
-		Tap("play"); Play.Do("run 1");
-		Tap("play");
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 15);
-		Tap("pause");
-		Tap("Achievements");
-		Tap("play");
+		PlayFromMenu();
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 15);
+		Tap("button pause @");
+		Tap("button \"Achievements\"");
+		Tap("button play @");
 		Assert.Equal(GameScreenManager.GameScreens.Pause, Current);
 	}
 }

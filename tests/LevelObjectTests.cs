@@ -2,7 +2,6 @@
 // the turret's ShootingItem and Bullet, Runner_EnemyAI_Fish), run where the host puts them, and PortalItem, which no scene
 // carries, put on an object by its test as a scene would.
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -51,10 +50,8 @@ public class LevelObjectTests
 	public void TheCameraScriptsWorkAgainInTheNextGame()
 	{
 		StartRun(1);
-		TapButton("pause");
-		Play.Do("run 1");
-		TapButton("InGameMenuBtn");
-		Play.Do("run 8");
+		Play.TapLine("button pause @", 1);
+		Play.TapLine("button \"\" [InGameMenuBtn]", 8);
 		PlayStage(1);
 		Transform camera = GameObject.FindGameObjectWithTag("MainCamera").transform;
 		Quaternion look = camera.rotation;
@@ -213,12 +210,10 @@ public class LevelObjectTests
 	// From the main menu: Play, the swimmer's Play and the stage's Play, then the run once the intro is over.
 	static void PlayStage(int stage)
 	{
-		TapButton("play");
-		Play.Do("run 1");
-		TapButton("play");
-		Play.Do("run 2");
+		Play.TapLine("button play @", 1);
+		Play.TapLine("button play @", 2);
 		Assert.Contains("text \"Level 1-" + stage + "\"", Play.Show());
-		TapButton("play");
+		Play.TapLine("button play @");
 		for (int i = 0; i < 40 && Managers.Game.State != GameManager.GameState.Run; i++) Play.Do("run 0.25");
 		Assert.Equal(GameManager.GameState.Run, Managers.Game.State);
 	}
@@ -243,15 +238,5 @@ public class LevelObjectTests
 	static GameObject[] Splashes()
 	{
 		return ((Transform[])Object.FindObjectsOfType(typeof(Transform))).Where(t => t.gameObject.name == "WaterSplash(Clone)").Select(t => t.gameObject).ToArray();
-	}
-
-	static void TapButton(string frame)
-	{
-		string shown = Play.Show();
-		Match m = Regex.Match(shown, "button (?:\"[^\"]*\" \\[)?" + frame + "\\]? @(\\d+),(\\d+),(\\d+),(\\d+)");
-		Assert.True(m.Success, frame + " not shown:\n" + shown);
-		int x = int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[3].Value) / 2;
-		int y = int.Parse(m.Groups[2].Value) + int.Parse(m.Groups[4].Value) / 2;
-		GameHost.Execute("tap " + x + " " + y);
 	}
 }

@@ -13,39 +13,23 @@ public class LevelTests
 {
 	// ---- helpers -------------------------------------------------------------------------------------------------
 
-	// Taps the centre of the first button whose Show() line names this frame ("play") or style ("[InGameMenuBtn]").
-	static void TapButton(string name)
-	{
-		string line = Play.Show().Split('\n').First(l => l.StartsWith("button " + name + " @") || (l.StartsWith("button ") && l.Contains(name + " @")));
-		int[] r = line.Substring(line.LastIndexOf('@') + 1).Split(',').Select(int.Parse).ToArray();
-		Play.Do("tap " + (r[0] + r[2] / 2) + " " + (r[1] + r[3] / 2));
-	}
-
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.1f) Play.Do("run 0.1");
-		Assert.True(done());
-	}
-
 	// Main menu Play, the character's Play, the stage's Play: stage 1-1 loads and shows its start screen.
 	static void ToLevel(bool fresh = true)
 	{
 		if (fresh) Play.FreshBoot(); else Play.Boot();
-		TapButton("play");
-		Play.Do("run 1");
-		TapButton("play");
-		Play.Do("run 1");
+		Play.TapLine("button play @", 1);
+		Play.TapLine("button play @", 1);
 		// The stage screen opens on the furthest open stage: back to 1-1.
-		for (int i = 0; i < 5 && !Play.Show().Contains("text \"Level 1-1\""); i++) TapButton("arrow_white_red_left");
-		TapButton("play");
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Start && Play.Show().Contains("text \"Level 1-1\""), 10);
+		for (int i = 0; i < 5 && !Play.Show().Contains("text \"Level 1-1\""); i++) Play.TapLine("button arrow_white_red_left @");
+		Play.TapLine("button play @");
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Start && Play.Show().Contains("text \"Level 1-1\""), 10);
 	}
 
 	// The run started by the intro's end.
 	static void ToRun(bool fresh = true)
 	{
 		ToLevel(fresh);
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
 	}
 
 	static float PitchUp { get { float x = Managers.Game.Player.transform.eulerAngles.x; return x > 180f ? 360f - x : -x; } }
@@ -87,8 +71,8 @@ public class LevelTests
 		Assert.True(Managers.Camera.mainCamGameObj.GetComponent<GameCamera>().enabled);
 		Assert.True(Managers.Controls.enabled);
 		Assert.Single(Managers.Controls.GetComponentsInChildren<TouchControl>());
-		RunUntil(() => Play.Show().Contains("sprite start_screen_ready"), 3);
-		RunUntil(() => Play.Show().Contains("sprite start_screen_go"), 3);
+		Play.RunUntil(() => Play.Show().Contains("sprite start_screen_ready"), 3);
+		Play.RunUntil(() => Play.Show().Contains("sprite start_screen_go"), 3);
 	}
 
 	[Fact]
@@ -148,29 +132,27 @@ public class LevelTests
 		// The magnet pulls and collects the coins near the player.
 		Play.Do("run 1");
 		Assert.True(Managers.Game.GetScore_Coins() > 1);
-		string hidden = Play.Show().Split('\n').First(l => l.StartsWith("level:")).Split(';')[1];
+		string hidden = Play.Line("level:").Split(';')[1];
 		foreach (string item in new[] { "CoinItem#1", "HealthItem#1", "ShieldItem#1", "MineItem#1", "MagnetItem#1",
 			"MultiplierItem#1", "ShapeshifterItem#1" })
 			Assert.Contains(item, hidden);
 		Assert.Contains("emitting [GasItem#1]", Play.Show());
 
-		TapButton("pause");
-		Play.Do("run 1");
-		TapButton("[InGameRestartBtn]");
-		Play.Do("run 1");
+		Play.TapLine("button pause @", 1);
+		Play.TapLine("button \"\" [InGameRestartBtn]", 1);
 		Assert.Contains("hidden [];", Play.Show());
 		Assert.Equal(0, Managers.Game.GetScore_Value());
 		Assert.Empty(Abilities);
 
 		// The randomizer rolls its power-up on the top of the screen, then gives it.
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
 		Play.Do("touch RandomizerItem", "run 1");
 		Assert.Empty(Abilities);
 		Assert.Contains(" @454,0,", Play.Show());
 		Play.Do("run 4.3");
 		Assert.Single(Abilities);
 		Assert.DoesNotContain(" @454,0,", Play.Show());
-		Assert.Contains("RandomizerItem#1", Play.Show().Split('\n').First(l => l.StartsWith("level:")).Split(';')[1]);
+		Assert.Contains("RandomizerItem#1", Play.Line("level:").Split(';')[1]);
 	}
 
 	[Fact]
@@ -181,14 +163,14 @@ public class LevelTests
 		Managers.Data.ShopItems.MakePurchase(0, 0, 10, 0);   // one Boost
 		ToRun(false);
 		Assert.Contains("text \"x1\"", Play.Show());
-		TapButton("bolt1");
+		Play.TapLine("button bolt1 @");
 		Assert.True(Active(PlayerAbility.Abilities.Boost));
 		Assert.Equal(2f, Managers.Game.PlayerMovement.boostSpeedModifier);
 		Assert.DoesNotContain("text \"x1\"", Play.Show());
 		Assert.Equal(0, Managers.Data.ShopItems.FindAllShopItemsAbilities().First(i => i.type == ShopItem.ShopItemTypes.Boost).stock);
 
 		// None in stock: a tap on the shield changes nothing.
-		TapButton("shield1");
+		Play.TapLine("button shield1 @");
 		Assert.False(Active(PlayerAbility.Abilities.Shield));
 
 		Play.Do("run 15");
@@ -247,7 +229,7 @@ public class LevelTests
 		Assert.Contains("text \"3\"", Play.Show());
 
 		GameEventManager.TriggerRestart();
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
 		Play.Do("touch CoinItem#1");
 		Assert.Equal(1, Managers.Game.GetScore_Value());
 		Assert.Equal(0, Managers.Game.GetScore_CoinsUsingMultiplier());
@@ -288,20 +270,20 @@ public class LevelTests
 		Assert.Equal(1, warnings);
 		Assert.Contains("TIME UP", Play.Show());
 
-		TapButton("pause");
+		Play.TapLine("button pause @");
 		float paused = Managers.Game.GetTimeLeft();
 		Play.Do("run 3");
 		Assert.Equal(paused, Managers.Game.GetTimeLeft());
-		TapButton("pause");
+		Play.TapLine("button pause @");
 		Play.Do("run 0.1");
 		Assert.True(Managers.Game.GetTimeLeft() < paused);
 		Assert.Equal(2, warnings);                            // a pause re-arms the warning
 
 		Play.Do("touch CheckpointItem1");
 		Assert.True(Managers.Game.GetTimeLeft() > 5f);
-		RunUntil(() => warnings == 3, 2);                     // so does a checkpoint that lifts the clock above 5 s
+		Play.RunUntil(() => warnings == 3, 2);                     // so does a checkpoint that lifts the clock above 5 s
 
-		RunUntil(() => Managers.Game.State == GameManager.GameState.GameOver, 6);
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.GameOver, 6);
 		Assert.True(Managers.Game.GetTimeLeft() < 0f);
 		Assert.Equal(3, warnings);
 		Assert.Contains("screen: Game / Failed", Play.Show());
@@ -348,7 +330,7 @@ public class LevelTests
 		Assert.False(Active(PlayerAbility.Abilities.Multiplier));
 
 		GameEventManager.TriggerRestart();
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
 		Play.Do("touch BoosterItem");
 		Managers.Game.PlayerAbilities.ActivateBooster();
 		Play.Do("leave BoosterItem");
@@ -358,7 +340,7 @@ public class LevelTests
 		Assert.Equal(1f, Managers.Game.PlayerMovement.boostSpeedModifier);
 
 		GameEventManager.TriggerRestart();
-		RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
+		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
 		float walkSpeed = Managers.Game.PlayerMovement.walkSpeed;
 		Play.Do("touch ShapeshifterItem");
 		Assert.NotEqual(walkSpeed, Managers.Game.PlayerMovement.walkSpeed);

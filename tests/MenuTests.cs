@@ -3,7 +3,6 @@
 // (ShopItemsManager's purchases and rewards, PlayerPrefsManager's settings and ClearSettings, the locking of characters
 // and stages, LeaderboardManager's bests and places).
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,29 +11,11 @@ public class MenuTests
 {
 	// ---- helpers -------------------------------------------------------------------------------------------------
 
-	// The first Show() line that starts with this text, e.g. "button play @", "toggle music_", "label \"Shield\"".
-	static string Line(string start)
-	{
-		string line = Play.Show().Split('\n').FirstOrDefault(l => l.StartsWith(start));
-		Assert.True(line != null, "no line starting with " + start + " in\n" + Play.Show());
-		return line;
-	}
+	// Taps the centre of the first shown line that starts with this text ("button play @", "toggle music_",
+	// "label \"Shield\""), runs a little and returns what the tap printed.
+	static string Tap(string start, float seconds = 0.2f) { return Play.TapLine(start, seconds); }
 
-	static int[] RectOf(string line)
-	{
-		return line.Substring(line.LastIndexOf(" @") + 2).Split(',').Select(int.Parse).ToArray();
-	}
-
-	// Taps the centre of that line's rectangle, runs a little and returns what the tap printed.
-	static string Tap(string start, float seconds = 0.2f)
-	{
-		int[] r = RectOf(Line(start));
-		string printed = Play.Do("tap " + (r[0] + r[2] / 2) + " " + (r[1] + r[3] / 2));
-		Play.Do("run " + seconds.ToString(CultureInfo.InvariantCulture));
-		return printed;
-	}
-
-	static string Screen { get { return Line("screen: ").Substring(8); } }
+	static string Screen { get { return Play.Line("screen: ").Substring(8); } }
 
 	static bool Shows(string start) { return Play.Show().Split('\n').Any(l => l.StartsWith(start)); }
 
@@ -110,7 +91,7 @@ public class MenuTests
 		Tap("button settings_btn @");
 		Tap("toggle music_on");
 		Tap("toggle sfx_on");
-		int[] slider = RectOf(Line("slider "));
+		int[] slider = Play.RectOf(Play.Line("slider "));
 		Play.Do("tap " + (slider[0] + slider[2] - 2) + " " + (slider[1] + slider[3] / 2), "run 0.2");
 		Tap("toggle emptyUp");                 // the High quality button
 		Tap("toggle invert_disabled");
@@ -135,7 +116,7 @@ public class MenuTests
 		Assert.False(MusicPlaying);
 		Assert.True(Shows("text \"Jogar\""));
 		Tap("button settings_btn @");
-		Assert.StartsWith("toggle emptyUp @", Line("toggle empty"));      // Low off, High on
+		Assert.StartsWith("toggle emptyUp @", Play.Line("toggle empty"));      // Low off, High on
 		foreach (string shown in new[] { "toggle music_off @", "toggle sfx_off @", "toggle emptyDown selected", "toggle language_pt selected", "toggle invert_disabled @" })
 			Assert.True(Shows(shown), shown);
 
@@ -328,9 +309,9 @@ public class MenuTests
 		Tap("button about @", 6);
 		Assert.True(Shows("scene: CreditsScene"));
 		Assert.Equal("AboutCredits", Screen);
-		int top = RectOf(Line("label \"Swimmers v1.0.0"))[1];
+		int top = Play.RectOf(Play.Line("label \"Swimmers v1.0.0"))[1];
 		Drag(400, 500, 200);
-		Assert.Equal(top - 300, RectOf(Line("label \"Swimmers v1.0.0"))[1]);
+		Assert.Equal(top - 300, Play.RectOf(Play.Line("label \"Swimmers v1.0.0"))[1]);
 		Tap("button play @", 6);
 		Assert.True(Shows("scene: MainMenu"));
 		Assert.Equal("MainMenu", Screen);
@@ -428,7 +409,7 @@ public class MenuTests
 		new GameObject("SoundProbe").AddComponent<SoundProbe>();
 		Tap("button settings_btn @");
 		Tap("toggle emptyDown selected");              // Low again: stays the selected one
-		Assert.StartsWith("toggle emptyDown selected @", Line("toggle empty"));
+		Assert.StartsWith("toggle emptyDown selected @", Play.Line("toggle empty"));
 		Assert.True(Shows("toggle emptyUp @"));
 		Assert.Equal(0, Managers.Settings.LoadGameSettings_GraphicsQuality());
 

@@ -27,12 +27,11 @@ public class SceneComponentTests
 		return go;
 	}
 
-	// The centre of the first shown control line that starts with the given text ("button \"Log-In\"", "slider").
+	// The centre of the first shown control line that starts with the given text ("button \"Log-In\"", "slider"), or
+	// the point ACROSS of the way along it. Host.Show's lines: no game runs here.
 	static Vector2 Centre(string lineStart, float across = 0.5f)
 	{
-		string line = Host.Show().Split('\n').First(l => l.StartsWith(lineStart));
-		float[] r = line.Substring(line.LastIndexOf('@') + 1).Split(',').Select(float.Parse).ToArray();
-		return new Vector2(r[0] + r[2] * across, r[1] + r[3] / 2f);
+		return Play.Centre(Play.LineIn(Host.Show(), lineStart), across);
 	}
 
 	static void Tap(Vector2 p) { Host.Tap(p.x, p.y); }
