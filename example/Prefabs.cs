@@ -109,9 +109,11 @@ static class HostPrefabs
 			Host.RegisterPrefab(cleanPath, clean);
 			if (id == "3") dolphin = clean;
 
-			// AdvancedMovement brings the CharacterController, the player's collider.
+			// AdvancedMovement brings the CharacterController, the player's collider. Its inspector speed: at the run screen's
+			// 0.135 that is 135 units (13.5 m) a second, so a jump out of the water carries about 6 m (the shapeshift forms
+			// swap in 255 to 435).
 			GameObject player = Tagged(Host.NewPrefab(Name(playerPath)), "Player");
-			player.AddComponent<AdvancedMovement>();
+			player.AddComponent<AdvancedMovement>().walkSpeed = 1000f;
 			Child(player, "CameraTarget", true);
 			Child(player, "SHIELD", false);
 			Child(player, "MAGNET", false).AddComponent<MagnetPlayerItem>();

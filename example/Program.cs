@@ -1,5 +1,5 @@
 // Host program: does Unity's part for the game's scripts. It registers the scenes and prefabs, starts scene 0,
-// then runs typed commands from standard input (run, tap, drag, type, touch, leave, show, quit).
+// then runs typed commands from standard input (run, tap, drag, type, touch, leave, relaunch, show, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class GameHost
 {
-	const string Usage = "commands: run SECONDS | tap X Y | drag X1 Y1 X2 Y2 | type TEXT | touch NAME[#N] | leave NAME[#N] | show | quit";
+	const string Usage = "commands: run SECONDS | tap X Y | drag X1 Y1 X2 Y2 | type TEXT | touch NAME[#N] | leave NAME[#N] | relaunch | show | quit";
 
 	// Objects the player has touched, so a repeated "touch NAME" reaches the next one of that name.
 	static readonly List<GameObject> touched = new List<GameObject>();
@@ -46,6 +46,7 @@ public static class GameHost
 				case "type": Host.Type(rest); Host.RunFrames(1); break;
 				case "touch": Contact(rest, true); break;
 				case "leave": Contact(rest, false); break;
+				case "relaunch": Boot(); break;
 				case "show": output.WriteLine(Show()); break;
 				case "quit": case "": break;
 				default: output.WriteLine("unknown command '" + cmd + "'; " + Usage); break;
@@ -162,7 +163,8 @@ public static class GameHost
 	}
 
 	// The host's stand-in for physics: the player's collider enters (or leaves) the named object's trigger. Both sides get
-	// the message, as in Unity. On entering, the player is first placed at the object, where such a contact happens.
+	// the message, as in Unity. On entering, the player is first placed at the object, where such a contact happens, but
+	// for the water surface, which spans the level: the player crosses it where it is.
 	static void Contact(string name, bool enter)
 	{
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
@@ -174,7 +176,7 @@ public static class GameHost
 		string message = enter ? "OnTriggerEnter" : "OnTriggerExit";
 		if (enter)
 		{
-			player.transform.position = target.transform.position;
+			if (target.tag != "WaterLevel") player.transform.position = target.transform.position;
 			if (!touched.Contains(target)) touched.Add(target);
 		}
 		Console.WriteLine("player " + (enter ? "touches " : "leaves ") + PathOf(target.transform) + " #" + number);

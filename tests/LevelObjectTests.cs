@@ -76,6 +76,7 @@ public class LevelObjectTests
 		water.SendMessage("OnTriggerEnter", GameObject.FindGameObjectWithTag("CoinItem").collider);
 		Assert.Empty(Splashes());
 
+		Player().transform.position = new Vector3(0f, water.transform.position.y, 20f);   // the swimmer at the surface
 		string shown = Play.Do("touch WaterLevel", "show");
 		Assert.NotEmpty(Splashes());
 		Assert.All(Splashes(), s => Assert.Equal(water.transform.position.y, s.transform.position.y));
@@ -90,10 +91,10 @@ public class LevelObjectTests
 		CoinItem[] coins = Object.FindObjectsOfType<CoinItem>();
 		CoinItem far = coins.OrderBy(c => c.transform.position.z).Last();   // z 99, far from the magnet at z 48
 		Vector3 farPosition = far.transform.position;
-
-		Play.Do("touch MagnetItem", "run 1");
-		Assert.True(Player().transform.Find("MAGNET").gameObject.activeSelf);
 		CoinItem[] near = coins.Where(c => Mathf.Abs(c.transform.position.z - 48f) < 9f).ToArray();
+
+		Play.Do("touch MagnetItem", "run 0.1");
+		Assert.True(Player().transform.Find("MAGNET").gameObject.activeSelf);
 		Assert.NotEmpty(near);
 		Assert.All(near, c => Assert.True(c.collected));
 		Assert.True(Managers.Game.GetScore_Value() >= near.Length);

@@ -87,7 +87,7 @@ public class LevelTests
 		Assert.Contains("screen: Game / Run", shown);
 		Assert.Contains("text \"0\"", shown);      // score
 		Assert.Contains("text \"100\"", shown);    // health
-		Play.Do("run 2");
+		Play.Do("run 1.9");                                 // the tap itself held 0.1 s of the run
 		Assert.InRange(Managers.Game.GetTimeLeft(), 27.9f, 28.1f);
 	}
 
@@ -98,7 +98,7 @@ public class LevelTests
 		Vector3 start = Managers.Game.Player.transform.position;
 		Play.Do("drag 480 400 480 200");
 		Assert.InRange(PitchUp, 10f, 45f);
-		Play.Do("run 3");
+		Play.Do("run 0.04");
 		Vector3 later = Managers.Game.Player.transform.position;
 		Assert.True(later.y > start.y + 0.3f, "rises: " + later);
 		Assert.True(later.z > start.z + 1f, "keeps its speed: " + later);
@@ -210,6 +210,47 @@ public class LevelTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.DoesNotContain("sprite tutorial animation", Play.Show());
 		Assert.True(Managers.Game.GetTimeLeft() < time - 0.9f);
+	}
+
+	// Flying Fish asks a jump of 5 m out of the water: a jump of the swimmer's own speed wins it at the goal, the slower
+	// shapeshift form's shorter jump does not.
+	[Fact]
+	public void Job8_AJumpOutOfTheWaterOf5mOrMoreWinsFlyingFishAtTheGoal()
+	{
+		foreach (bool shapeshifted in new[] { true, false })
+		{
+			Play.FreshBoot();
+			Managers.Settings.SaveAchievementLockedStatus(0);   // First Dive, which the first goal would win first
+			ToRun(false);
+			if (shapeshifted) Play.Do("touch ShapeshifterItem");
+			Play.Do("drag 480 400 480 200");
+			TouchTheSurfaceWhereItIsCrossed(true);
+			TouchTheSurfaceWhereItIsCrossed(false);
+			float jump = Managers.Game.GetJumpOutOfWaterMaxDistanceCovered();
+			Assert.True(shapeshifted ? jump > 1f && jump < 5f : jump >= 5f, "jump " + jump);
+			Play.Do("touch GoalItem", "run 20");
+			Assert.Equal(shapeshifted, Managers.Settings.LoadAchievementLockedStatus(6));
+		}
+	}
+
+	// The surface's trigger is met just before the swimmer crosses it: from below on the way up, from above on the way down.
+	static void TouchTheSurfaceWhereItIsCrossed(bool rising)
+	{
+		Transform player = Managers.Game.Player.transform;
+		float last = player.position.y;
+		for (int frame = 0; frame < 200; frame++)
+		{
+			Play.Do("run 0.02");
+			float y = player.position.y;
+			if (rising ? 2f * y - last >= 0f : 2f * y - last < 0f)
+			{
+				Assert.Equal(rising, y < 0f);
+				Play.Do("touch WaterLevel", "leave WaterLevel");
+				return;
+			}
+			last = y;
+		}
+		Assert.Fail("the swimmer does not cross the surface");
 	}
 
 	// ---- the rules the jobs rest on ------------------------------------------------------------------------------

@@ -106,18 +106,19 @@ public class MenuTests
 		Assert.True(volume > 0.6f);
 		Assert.Equal(1, Managers.Settings.LoadGameSettings_GraphicsQuality());
 		Assert.Equal(1, Managers.Settings.LoadLanguage());
-		Assert.True(Managers.Controls.IsInvert());     // kept live only: the code saves no invert setting
+		Assert.True(Managers.Controls.IsInvert());
 
 		AudioListener.volume = 1f;                     // a new launch starts without them
 		QualitySettings.SetQualityLevel(3);
 		Play.Boot();
 		Assert.Equal(volume, AudioListener.volume);
 		Assert.Equal(5, QualitySettings.GetQualityLevel());
+		Assert.True(Managers.Controls.IsInvert());
 		Assert.False(MusicPlaying);
 		Assert.True(Shows("text \"Jogar\""));
 		Tap("button settings_btn @");
 		Assert.StartsWith("toggle emptyUp @", Play.Line("toggle empty"));      // Low off, High on
-		foreach (string shown in new[] { "toggle music_off @", "toggle sfx_off @", "toggle emptyDown selected", "toggle language_pt selected", "toggle invert_disabled @" })
+		foreach (string shown in new[] { "toggle music_off @", "toggle sfx_off @", "toggle emptyDown selected", "toggle language_pt selected", "toggle invert_enabled selected" })
 			Assert.True(Shows(shown), shown);
 
 		Tap("button shop_btn @");
@@ -128,6 +129,21 @@ public class MenuTests
 		Assert.Equal("MainMenu", Screen);
 	}
 
+	// The music toggle and the volume slider beside it: a tap belongs to what it began on.
+	[Fact]
+	public void ATapOnTheMusicToggleLeavesTheVolumeSliderBesideIt()
+	{
+		Play.FreshBoot();
+		Tap("button settings_btn @");
+		Tap("toggle music_on");
+		Assert.False(MusicPlaying);
+		Assert.StartsWith("slider value=0.50 ", Play.Line("slider "));
+		Vector2 quarter = Play.Centre(Play.Line("slider "), 0.25f);
+		Play.Do(System.FormattableString.Invariant($"tap {quarter.x} {quarter.y}"));
+		Assert.StartsWith("slider value=0.25 ", Play.Line("slider "));
+		Assert.Equal(0.25f, Managers.Settings.LoadGameSettings_AudioVolume(), 2);
+	}
+
 	[Fact]
 	public void AchievementsListShowsLockStateAndRewards_AndTheResetRowClearsOnlyAfterConfirm()
 	{
@@ -136,7 +152,7 @@ public class MenuTests
 		Managers.Settings.SaveBankStatus_Gold(70);
 		Play.Boot();
 		Tap("button achievements_btn @");
-		List<string> lines = Play.Show().Split('\n').ToList();
+		List<string> lines = Play.Show().Split('\n').Where(l => !l.StartsWith("label \"\" [")).ToList();   // the rows' text only
 		// Unlocked "First Dive" shows no rewards; locked "Coin Collector" shows its 20 gold.
 		Assert.Equal("label \"Coin Collector\"", lines[lines.FindIndex(l => l.StartsWith("label \"First Dive\"")) + 2].Split(" @")[0]);
 		Assert.Equal("label \"Rewards:\"", lines[lines.FindIndex(l => l.StartsWith("label \"Coin Collector\"")) + 2].Split(" @")[0]);
@@ -359,12 +375,12 @@ public class MenuTests
 		Play.FreshBoot();
 		Tap("button shop_btn @");
 		Tap("button more @");
-		Assert.Contains("Tapjoy: ShowOffers", Tap("label \"Free Offers\""));
-		Assert.Contains("Tapjoy: ShowFullScreenAd", Tap("label \"Featured App\""));
-		Assert.Equal(0, Managers.Settings.LoadBankStatus_Gold());
 		string printed = Tap("label \"Like Us\"");
 		Assert.Contains("http://www.facebook.com/plugins/like.php", printed);
 		Assert.Equal(50, Managers.Settings.LoadBankStatus_Gold());
+		// The shop's touch simulation let go of the last tap, so the next row's is no drag from it.
+		Assert.Contains("Tapjoy: ShowOffers", Tap("label \"Free Offers\""));
+		Assert.Contains("Tapjoy: ShowFullScreenAd", Tap("label \"Featured App\""));
 		Assert.Contains("http://www.facebook.com/plugins/like.php", Tap("label \"Like Us\""));
 		Assert.Equal(50, Managers.Settings.LoadBankStatus_Gold());
 	}

@@ -324,6 +324,7 @@ public class ConfigScreen : GenericScreen
 		invertControlsToggleButton.onToggle += delegate(UIToggleButton sender, bool newValue) {
 			Managers.Audio.PlayBtnSound();
 			Managers.Controls.SetInvert(newValue);
+			Managers.Settings.SaveGameSettings_ControlInvert(newValue);
 		}; 
 		invertControlsToggleButton.selected = invertControls;
 	}

@@ -50,9 +50,8 @@ public class SettingsScreen : GenericScreen
         int quality = Managers.Settings.LoadGameSettings_GraphicsQuality();
         Utils.SetQualityLevel(quality);
 
-        // Reading the invert flag and setting it again pushes the stored value into the controls
-        // manager's live state.
-        bool invert = Managers.Controls.IsInvert();
+        // The stored invert flag is pushed into the controls manager's live state.
+        bool invert = Managers.Settings.LoadGameSettings_ControlInvert();
         Managers.Controls.SetInvert(invert);
 
         Managers.LocalizationText.LoadFromSettings(Managers.Settings.LoadLanguage());
@@ -283,6 +282,7 @@ public class SettingsScreen : GenericScreen
             {
                 Managers.Audio.PlayBtnSound();
                 Managers.Controls.SetInvert(newValue);
+                Managers.Settings.SaveGameSettings_ControlInvert(newValue);
             };
         invertControlsToggleButton.selected = invert;
 

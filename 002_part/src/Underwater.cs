@@ -27,8 +27,10 @@ public class Underwater : MonoBehaviour
     void OnEnable()
     {
         Init();
+        GameEventManager.GameCleanUp -= OnCleanUp;
         GameEventManager.GameCleanUp += OnCleanUp;
         // Depth is checked four times a second rather than every frame.
+        CancelInvoke();
         InvokeRepeating("MyUpdate", 0.0f, 0.25f);
 
     }

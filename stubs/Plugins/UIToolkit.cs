@@ -54,6 +54,7 @@ public class UIToolkit : MonoBehaviour
 	static readonly List<UIToolkit> live = new List<UIToolkit>();
 	internal readonly List<UIObject> elements = new List<UIObject>();
 	internal readonly List<UIAnimation> animations = new List<UIAnimation>();
+	UIObject touched;
 
 	static UIToolkit()
 	{
@@ -107,19 +108,29 @@ public class UIToolkit : MonoBehaviour
 		}
 	}
 
-	// One tap goes to the frontmost (lowest depth, then latest) visible element under it that wants this phase.
+	// A touch belongs to the frontmost (lowest depth, then latest) visible element that takes touches and whose own
+	// rectangle holds the point where it began. That element alone gets the touch's phases, while they stay within its
+	// rectangle grown by its touch offsets.
 	void Route(TouchPhase phase, Vector2 bottomLeft)
 	{
 		float px = bottomLeft.x, py = Screen.height - bottomLeft.y;
-		UIObject target = null;
-		foreach (UIObject e in elements)
+		if (phase == TouchPhase.Began)
 		{
-			if (e.destroyed || e.hidden || e.bornFrame == Time.frameCount || !e.Wants(phase)) continue;
-			UIEdgeOffsets o = e.TouchOffsets;
-			if (px < e.x - o.left || px > e.x + e.width + o.right || py < e.y - o.top || py > e.y + e.height + o.bottom) continue;
-			if (target == null || e.depth <= target.depth) target = e;
+			touched = null;
+			foreach (UIObject e in elements)
+			{
+				// Every element that takes touches wants their end.
+				if (e.destroyed || e.hidden || e.bornFrame == Time.frameCount || !e.Wants(TouchPhase.Ended)) continue;
+				if (px < e.x || px > e.x + e.width || py < e.y || py > e.y + e.height) continue;
+				if (touched == null || e.depth <= touched.depth) touched = e;
+			}
 		}
-		if (target != null) target.Touch(phase, px);
+		UIObject target = touched;
+		if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) touched = null;
+		if (target == null || target.destroyed || target.hidden || !target.Wants(phase)) return;
+		UIEdgeOffsets o = target.TouchOffsets;
+		if (px < target.x - o.left || px > target.x + target.width + o.right || py < target.y - o.top || py > target.y + target.height + o.bottom) return;
+		target.Touch(phase, px);
 	}
 
 	static IEnumerable<string> Describe()

@@ -93,7 +93,8 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) { Label(position, text, null); }
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
-			if (!string.IsNullOrEmpty(text)) Record("label", text, style, Abs(position));
+			// A label with no text is listed when a style draws it (a bar, say), as a button with no text is.
+			if (!string.IsNullOrEmpty(text) || (style != null && !string.IsNullOrEmpty(style.name))) Record("label", text, style, Abs(position));
 		}
 
 		public static void Box(Rect position, string text)

@@ -48,12 +48,13 @@ namespace UnityEngine
 			RunFrames((int)Math.Ceiling(seconds / Time.FrameSeconds - 1e-4));
 		}
 
-		// Screen pixels from the top left, as a user reads them; Input gets them from the bottom left.
+		// Screen pixels from the top left, as a user reads them; Input gets them from the bottom left. The finger stays
+		// down for 0.1 s (5 frames), as a finger's tap does.
 		public static void Tap(float x, float y)
 		{
 			Vector2 p = new Vector2(x, Screen.height - y);
 			InputState.Press(p);
-			RunFrames(1);
+			RunFrames(5);
 			InputState.Release(p);
 			RunFrames(1);
 		}
