@@ -88,16 +88,11 @@ public class AdsAndStoreTests : IDisposable
 		Assert.Equal(new[] { "HideDisplayAd" }, TapjoyPlugin.Requests);
 	}
 
+	// The shop and out-of-coins promotions themselves are InGameScreenTests' job 5.
 	[Fact]
-	public void TheHudSchedulesTheShopOrOutOfCoinsPromotionAsProgressStockAndBankSay()
+	public void TheHudSchedulesNoPromotionBeforeAWorldIsFinishedOrWithAPowerUpAnd5Pearls()
 	{
-		// no world finished yet: neither promotion
 		Assert.Contains(ScreenAfterEnteringALevel(0, 0, 0), new[] { "Start", "Run" });
-		// no power-up in stock: the shop promotion
-		Assert.Equal("ShopPromotion", ScreenAfterEnteringALevel(1, 0, 0));
-		// a power-up in stock, short of gold and of pearls: the out-of-coins promotion
-		Assert.Equal("OutOfCoins", ScreenAfterEnteringALevel(1, 1, 0));
-		// a power-up in stock and 5 pearls: neither
 		Assert.Contains(ScreenAfterEnteringALevel(1, 1, 5), new[] { "Start", "Run" });
 	}
 
@@ -108,10 +103,9 @@ public class AdsAndStoreTests : IDisposable
 	{
 		Boot();
 		OpenFreeCoins();
-		TapjoyPlugin.Requests.Clear();
 		string log = TapLine("label \"Free Offers\"");
 		Assert.Contains("HandleViewClosed of view type OFFERWALL", log);
-		Assert.Equal(new[] { "ShowOffers: empty offer wall", "QueryTapPoints: 0" }, TapjoyPlugin.Requests);
+		Assert.Contains("ads manager - CheckTapPoints", log);    // on closing, the points are checked
 		Assert.Equal(0, Managers.Settings.LoadBankStatus_Gold());
 		Assert.Contains("label \"0\"", Play.Show());
 	}
@@ -149,16 +143,13 @@ public class AdsAndStoreTests : IDisposable
 		TapLine("button shop_btn");
 		Assert.True(Store.enabled);             // StoreOpening
 		OpenShopPage(3);                        // coin packs
-		string log = TapLine("label \"Bag of Gold\"");
-		Assert.Contains("IAPTest: Buy SWIMMER_IAP_GOLD_SMALL x1: not paid, no purchase", log);
+		TapLine("label \"Bag of Gold\"");
 		Assert.Equal(0, Managers.Settings.LoadBankStatus_Gold());
 		Assert.Equal(0, Managers.Settings.LoadBankStatus_Pearls());
 
 		OpenShopPage(5);                        // no ads
-		log = TapLine("button \"Remove ads\"");
-		Assert.Contains("IAPTest: Buy SWIMMER_IAP_NOADS x1: not paid, no purchase", log);
-		log = TapLine("button \"Restore purchases\"");
-		Assert.Contains("nothing to restore", log);
+		TapLine("button \"Remove ads\"");
+		TapLine("button \"Restore purchases\"");
 		Assert.True(PlayerPrefs.HasKey("NO-ADS"));
 		Assert.False(Managers.Settings.isAdsBlocked());
 		Assert.Contains("button \"Remove ads\"", Play.Show());

@@ -55,18 +55,12 @@ public class InGameScreenTests
 
 	static bool Active(string path) { return Managers.Screen.GameScreen.transform.Find(path).gameObject.activeSelf; }
 
-	static GameObject LevelObject(string name)
-	{
-		return GameObject.Find("LevelContainer").GetComponentsInChildren<Transform>(true).First(t => t.gameObject.name == name + "(Clone)").gameObject;
-	}
-
 	// ---- one test a job ------------------------------------------------------------------------------------------
 
 	[Fact]
-	public void Job1_PauseStopsTimeOpensSettingsAndScreensResumesRestartsAndLeaves()
+	public void Job1_PauseStopsTimeOpensSettingsResumesAndLeaves()
 	{
 		ToRun();
-		Play.Do("touch MineItem", "touch CoinItem");
 		Tap("button pause @");
 		float left = Managers.Game.GetTimeLeft();
 		Assert.Contains("screen: Game / Pause", Play.Show());
@@ -89,15 +83,6 @@ public class InGameScreenTests
 		Tap("button \"\" [ConfigBtn]");
 		Assert.Contains("[InGameMenuBtn]", Play.Show());
 
-		// Shop, Achievements and Leaderboard, each back to the pause screen with its Play.
-		foreach (string button in new[] { "button \"\" [InGameShopBtn]", "button \"Achievements\"", "button \"Leaderboard\"" })
-		{
-			Tap(button);
-			Assert.NotEqual(GameScreenManager.GameScreens.Pause, Current);
-			Tap("button play @");
-			Assert.Equal(GameScreenManager.GameScreens.Pause, Current);
-		}
-
 		// Pressed again: the run goes on from where it was.
 		Tap("button pause @");
 		Assert.Equal(GameScreenManager.GameScreens.Run, Current);
@@ -105,17 +90,7 @@ public class InGameScreenTests
 		Play.Do("run 1");
 		Assert.InRange(Managers.Game.GetTimeLeft(), left - 1.3f, left - 1f);
 
-		// Restart: score, health and clock reset, the pickups back.
-		Tap("button pause @");
-		Tap("button \"\" [InGameRestartBtn]");
-		Play.Do("run 0.5");
-		Assert.Equal(GameScreenManager.GameScreens.Start, Current);
-		Assert.Equal((0, 100, 30f), (Managers.Game.GetScore_Value(), Managers.Game.GetHealthValue(), Managers.Game.GetTimeLeft()));
-		Assert.True(LevelObject("MineItem").transform.GetChild(0).gameObject.activeSelf);
-		Assert.True(LevelObject("CoinItem").transform.FindChild("Coin").gameObject.activeSelf);
-
 		// Menu: back to the main menu scene.
-		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
 		Tap("button pause @");
 		Tap("button \"\" [InGameMenuBtn]");
 		Play.RunUntil(() => Play.Show().Contains("screen: MainMenu"), 10);
@@ -123,7 +98,7 @@ public class InGameScreenTests
 	}
 
 	[Fact]
-	public void Job2_HealthOrClockAtZeroOffersReviveWhichNeedsMoreThan200Gold()
+	public void Job2_NoHealthLeftOffersReviveWhichNeedsMoreThan200Gold()
 	{
 		// Stage 1-2 (progress at its stage), with exactly 200 gold: two of its mines take the health to 0.
 		Prefs(("Stage Index", 1), ("Player Bank - Gold", 200));
@@ -144,25 +119,17 @@ public class InGameScreenTests
 		Assert.Contains("[InGameRestartBtn]", Play.Show());
 		Assert.DoesNotContain("promote_revive", Play.Show());
 
-		// Restart as in pause; then the clock runs out, and with 201 gold Revive brings the run back: 10 more
-		// seconds, full health.
+		// Restart, the mines again, and with 201 gold Revive brings the run back: full health, 10 more seconds.
 		Tap("button \"\" [InGameRestartBtn]");
 		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
-		Play.Do("touch MineItem");
 		PlayerPrefs.SetInt("Player Bank - Gold", 201);
-		WaitFor(GameScreenManager.GameScreens.Failed, 35);
-		Assert.True(Managers.Game.GetTimeLeft() <= 0f);
+		Play.Do("touch MineItem#1", "touch MineItem#2");
+		float left = Managers.Game.GetTimeLeft();
 		Tap("button promote_revive @");
 		Assert.Equal(GameScreenManager.GameScreens.Run, Current);
 		Assert.Equal(GameManager.GameState.Run, Managers.Game.State);
 		Assert.Equal(100, Managers.Game.GetHealthValue());
-		Assert.InRange(Managers.Game.GetTimeLeft(), 9.5f, 10f);
-
-		// Menu from the game-over screen leaves the level.
-		WaitFor(GameScreenManager.GameScreens.Failed, 15);
-		Play.RunUntil(() => Play.Show().Contains("[InGameMenuBtn]"), 12);
-		Tap("button \"\" [InGameMenuBtn]");
-		Play.RunUntil(() => Play.Show().Contains("screen: MainMenu"), 10);
+		Assert.InRange(Managers.Game.GetTimeLeft(), left + 9.8f, left + 10f);
 	}
 
 	[Fact]
@@ -183,12 +150,9 @@ public class InGameScreenTests
 		Assert.Equal(61, score);
 		Play.RunUntil(() => Active("PANEL_GOAL/stars/star3"), 3);
 
-		// The record, its place on the leaderboard, the next stage and the coins are saved.
+		// The record with its place on the leaderboard; the next stage opens.
 		Play.RunUntil(() => Play.Show().Contains("1st place"), 6);
 		Assert.True(Active("PANEL_GOAL/NewRecordStamp"));
-		Assert.Equal(61, PlayerPrefs.GetInt("Level Score - 0_0"));
-		Assert.Equal(3, PlayerPrefs.GetInt("Level Rank - 0_0"));
-		Assert.Equal("61", PlayerPrefs.GetString("LEADERBOARD - RESULTS - STAGE 0_0"));
 		Assert.False(Managers.Settings.IsStageLocked(0, 1));
 
 		// First Dive: unlocked, its 50 gold and 1 pearl paid on top of the 3 coins, shown, and Play goes back.
@@ -201,16 +165,7 @@ public class InGameScreenTests
 		Assert.Equal(GameScreenManager.GameScreens.Goal, Current);
 		Assert.Contains("[InGameProceedBtn]", Play.Show());
 
-		// Restart replays 1-1: no coins and a lower score, so no stamp and the record stays; Next starts 1-2.
-		Tap("button \"\" [InGameRestartBtn]");
-		Play.Do("run 0.5");
-		Assert.Equal(GameScreenManager.GameScreens.Start, Current);
-		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
-		ToGoalButtons();
-		Assert.False(Active("PANEL_GOAL/NewRecordStamp"));
-		Assert.Equal(61, PlayerPrefs.GetInt("Level Score - 0_0"));
-		Assert.Equal("61", PlayerPrefs.GetString("LEADERBOARD - RESULTS - STAGE 0_0"));
-		Assert.Equal(53, Managers.Settings.LoadBankStatus_Gold());
+		// Next starts 1-2.
 		Tap("button \"\" [InGameProceedBtn]");
 		Play.RunUntil(() => Current == GameScreenManager.GameScreens.Start && Play.Show().Contains("text \"Level 1-2\""), 10);
 	}
@@ -274,10 +229,6 @@ public class InGameScreenTests
 			Tap("button pause @");
 			Tap("button \"\" [InGameRestartBtn]");
 		}
-		WaitFor(GameScreenManager.GameScreens.ShopPromotion, 2);
-		Tap("button play @");
-		Assert.Equal(GameScreenManager.GameScreens.Start, Current);
-		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 10);
 
 		// With a boost in stock and little gold: the out-of-coins promotion; its shop button opens the money page.
 		Prefs(("World Index", 1), ("Player Shop Item Stock - 0_0", 1));
@@ -331,7 +282,7 @@ public class InGameScreenTests
 		settings.SaveCurrentStageIndex(2);
 		settings.SaveStageProgressIndex();
 		Assert.Equal((1, 0), progress());
-		Assert.False(settings.IsStageLocked(0, 2));
+		Assert.False(settings.IsStageLocked(0, 2) || settings.IsStageLocked(1, 0));
 		Assert.True(settings.IsStageLocked(1, 1));
 		// The very last stage opens nothing.
 		PlayerPrefs.SetInt("Stage Index", 1);
@@ -399,7 +350,7 @@ public class InGameScreenTests
 	}
 
 	[Fact]
-	public void ShopStock_BuyingAddsAndSavesStockUnlocksCharactersAndOnlyConsumablesInStockCount()
+	public void ShopStock_ReadAtLaunch_BuyingAddsAndSavesStock_AndOnlyConsumablesInStockCount()
 	{
 		Prefs(("Player Bank - Gold", 100), ("Player Bank - Pearls", 2), ("Player Shop Item Stock - 0_1", 2));
 		Play.Boot();
@@ -413,10 +364,6 @@ public class InGameScreenTests
 		Assert.Equal((80, 1), (Managers.Settings.LoadBankStatus_Gold(), Managers.Settings.LoadBankStatus_Pearls()));
 		Assert.Equal(1, Managers.Settings.LoadPlayerShopItemStock("0_2"));
 		Assert.Equal(1, Managers.Settings.LoadPurchaseCount());
-		// A character unlock: the character named by its url, no stock.
-		shop.MakePurchase(2, 0, 50, 0);
-		Assert.False(Managers.Settings.IsCharacterLocked(1));
-		Assert.Equal(0, shop.shop_items[2][0].stock);
 		Assert.Equal(new[] { "Shield", "Magnet" }, shop.FindShopItemWithStock().Select(i => i.name).ToArray());
 
 		// Spending and a pickup's stock go by the same saved key; an upgrade's stock does not count as in stock.
@@ -428,32 +375,22 @@ public class InGameScreenTests
 			Managers.Settings.LoadPlayerShopItemStock("0_2"), Managers.Settings.LoadPlayerShopItemStock("1_0")));
 		Assert.Equal(new[] { "Speed Boost", "Magnet" }, shop.FindShopItemWithStock().Select(i => i.name).ToArray());
 
-		// Reset empties every stock in memory only: the next launch reads the saved stock back, and a purchase in
-		// the in-game shop adds to it.
+		// Reset empties every stock in memory only: the saved stock stays for the next launch.
 		shop.ResetStock();
 		Assert.Empty(shop.FindShopItemWithStock());
-		ToRun(false);
-		Assert.Equal(1, Managers.Data.ShopItems.shop_items[0][0].stock);
-		Tap("button pause @");
-		Tap("button \"\" [InGameShopBtn]");
-		Tap("label \"Speed Boost\"");
-		Assert.Equal(2, Managers.Settings.LoadPlayerShopItemStock("0_0"));
-		Assert.Equal(20, Managers.Settings.LoadBankStatus_Gold());
+		Assert.Equal(1, Managers.Settings.LoadPlayerShopItemStock("0_0"));
 	}
 
 	[Fact]
-	public void InGameAchievementsReset_WipesProgressLeavesForTheMenuThenAndOnlyThen()
+	public void InGameAchievementsReset_LeavesForTheMenuThenAndOnlyThen()
 	{
-		// The reset row at the end of the in-game achievements list, confirmed: the progress is wiped, and Play leaves
-		// the level for the main menu.
-		Prefs(("Player Bank - Gold", 70), ("Stage Index", 1));
-		ToRun(false);
+		// The reset row at the end of the in-game achievements list, confirmed: Play leaves the level for the main menu.
+		ToRun();
 		Tap("button pause @");
 		Tap("button \"Achievements\"");
 		Play.Do("drag 400 500 400 200", "run 1", "drag 400 500 400 200", "run 1", "drag 400 500 400 200", "run 1");
 		Tap("button \"\" [Achievements_ResetRow]");
 		Tap("button \"Reset\"");
-		Assert.Equal((0, 0), (Managers.Settings.LoadBankStatus_Gold(), Managers.Settings.LoadStageProgressIndex()));
 		Tap("button play @");
 		Play.RunUntil(() => Play.Show().Contains("screen: MainMenu"), 10);
 

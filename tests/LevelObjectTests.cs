@@ -136,7 +136,7 @@ public class LevelObjectTests
 	}
 
 	[Fact]
-	public void TheTurretFiresItsPooledBulletsAndABulletHitCosts100Health()
+	public void TheTurretFiresItsPooledBulletsAShieldTakesOneHitAndABulletHitCosts100Health()
 	{
 		StartRun(2);
 		ShootingItem turret = Object.FindObjectOfType<ShootingItem>();
@@ -153,24 +153,17 @@ public class LevelObjectTests
 			Assert.Equal((i % 2 == 0 ? turret.gun2 : turret.gun1).position, fired[i].transform.position);
 		Assert.All(fired, b => Assert.Equal(turret.transform.forward * turret.Force, b.rigidbody.velocity));
 
-		// A parked bullet hurts nobody; a fired one costs 100 health, so the run is over.
+		// A parked bullet hurts nobody; a shield takes a fired one's hit, and that bullet's second contact counts
+		// nothing; the next costs 100 health, so the run is over.
 		bullets.First(b => !b.enabledFlag).SendMessage("OnTriggerEnter", Player().collider);
-		Assert.Equal(100, Managers.Game.GetHealthValue());
-		Play.Do(Touch(fired[0]));
-		Assert.Equal(0, Managers.Game.GetHealthValue());
-		Assert.False(fired[0].enabledFlag);
-		Assert.Contains("screen: Game / Failed", Play.Do("run 1", "show"));
-	}
-
-	[Fact]
-	public void AShieldTakesABulletHit()
-	{
-		StartRun(2);
-		Play.Do("touch ShieldItem", "run 5");
-		Bullet fired = Object.FindObjectsOfType<Bullet>().First(b => b.enabledFlag);
-		Play.Do(Touch(fired), Touch(fired));   // the second contact with the same bullet counts nothing
+		Play.Do("touch ShieldItem", Touch(fired[0]), Touch(fired[0]));
 		Assert.Equal(100, Managers.Game.GetHealthValue());
 		Assert.False(Managers.Game.PlayerAbilities.IsAbilityActive(PlayerAbility.Abilities.Shield));
+		Assert.False(Player().transform.FindChild("SHIELD").gameObject.activeSelf);
+		Play.Do(Touch(fired[1]));
+		Assert.Equal(0, Managers.Game.GetHealthValue());
+		Assert.False(fired[1].enabledFlag);
+		Assert.Contains("screen: Game / Failed", Play.Do("run 1", "show"));
 	}
 
 	[Fact]

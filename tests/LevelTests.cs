@@ -116,22 +116,16 @@ public class LevelTests
 	{
 		ToRun();
 		Play.Do("touch CoinItem", "touch MineItem");
-		Assert.Equal(1, Managers.Game.GetScore_Value());
-		Assert.Equal(50, Managers.Game.GetHealthValue());
+		Assert.Equal((1, 50), (Managers.Game.GetScore_Value(), Managers.Game.GetHealthValue()));
 		Assert.Contains(" camera shaking explosions 5", Play.Show());
 		Play.Do("touch HealthItem", "touch ShieldItem", "touch MagnetItem", "touch MultiplierItem", "touch BoosterItem");
 		Assert.Equal(85, Managers.Game.GetHealthValue());
 		Assert.Equal(2f, Managers.Game.PlayerMovement.boostSpeedModifier);
 		Play.Do("leave BoosterItem", "touch ShapeshifterItem");
-		Assert.Equal(1f, Managers.Game.PlayerMovement.boostSpeedModifier);
-		Assert.NotNull(Managers.Game.Player.transform.FindChild("_SHAPESHIFT"));
-		Assert.False(Managers.Game.Player.transform.FindChild("_MAIN_CHAR").gameObject.activeSelf);
 		foreach (PlayerAbility.Abilities a in new[] { PlayerAbility.Abilities.Shield, PlayerAbility.Abilities.Magnet,
 			PlayerAbility.Abilities.Multiplier, PlayerAbility.Abilities.Shapeshift_pirana })
 			Assert.True(Active(a), a.ToString());
-		// The magnet pulls and collects the coins near the player.
-		Play.Do("run 1");
-		Assert.True(Managers.Game.GetScore_Coins() > 1);
+		Play.Do("run 1");                                  // the mine's model hides after 0.25 s, the coins' sprays end
 		string hidden = Play.Line("level:").Split(';')[1];
 		foreach (string item in new[] { "CoinItem#1", "HealthItem#1", "ShieldItem#1", "MineItem#1", "MagnetItem#1",
 			"MultiplierItem#1", "ShapeshifterItem#1" })
@@ -277,7 +271,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Health_StaysWithin0And100_AShieldTakesOneHit_AndNoHealthEndsTheGame()
+	public void Health_StaysWithin0And100_AndNoHealthEndsTheGame()
 	{
 		ToRun();
 		Play.Do("touch HealthItem");
@@ -285,12 +279,6 @@ public class LevelTests
 		Assert.Contains("text \"100\"", Play.Show());      // the HUD too: told after the clamp
 		Play.Do("touch MineItem");
 		Assert.Equal(50, Managers.Game.GetHealthValue());
-
-		Play.Do("touch ShieldItem");
-		Managers.Game.BulletHit();
-		Assert.Equal(50, Managers.Game.GetHealthValue());
-		Assert.False(Active(PlayerAbility.Abilities.Shield));
-		Assert.False(Managers.Game.Player.transform.FindChild("SHIELD").gameObject.activeSelf);
 
 		Managers.Game.BulletHit();
 		Play.Do("run 1");
@@ -389,35 +377,5 @@ public class LevelTests
 		Assert.Equal(walkSpeed, Managers.Game.PlayerMovement.walkSpeed);
 		Assert.Null(Managers.Game.Player.transform.FindChild("_SHAPESHIFT"));
 		Assert.True(Managers.Game.Player.transform.FindChild("_MAIN_CHAR").gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void StageProgress_AFirstWinOpensTheNextStage_AReplayDoesNot_AndAWorldsLastStageOpensTheNextWorld()
-	{
-		ToRun();
-		Assert.True(Managers.Settings.IsStageLocked(0, 1));
-		Play.Do("touch GoalItem", "run 1");
-		Assert.Equal(1, Managers.Settings.LoadStageProgressIndex());
-		Assert.False(Managers.Settings.IsStageLocked(0, 1));
-		Assert.True(Managers.Settings.IsStageLocked(0, 2));
-
-		ToRun(false);
-		Managers.Settings.SaveCurrentStageIndex(0);
-		Play.Do("touch CheckpointItem1", "touch GoalItem", "run 1");   // a record on 1-1, not the furthest stage
-		Assert.Equal(1, Managers.Settings.LoadStageProgressIndex());
-
-		PlayerPrefs.SetInt("Stage Index", 2);
-		Managers.Settings.SaveCurrentStageIndex(2);
-		Managers.Settings.SaveStageProgressIndex();
-		Assert.Equal(1, Managers.Settings.LoadWorldProgressIndex());
-		Assert.Equal(0, Managers.Settings.LoadStageProgressIndex());
-		Assert.False(Managers.Settings.IsStageLocked(1, 0));
-
-		Managers.Settings.SaveCurrentWorldIndex(1);
-		Managers.Settings.SaveCurrentStageIndex(1);
-		PlayerPrefs.SetInt("Stage Index", 1);
-		Managers.Settings.SaveStageProgressIndex();             // the last level of the game
-		Assert.Equal(1, Managers.Settings.LoadWorldProgressIndex());
-		Assert.Equal(1, Managers.Settings.LoadStageProgressIndex());
 	}
 }

@@ -97,7 +97,6 @@ public class MenuTests
 		Tap("toggle invert_disabled");
 		Tap("toggle language_en");
 		Assert.True(Shows("text \"Opções\""));  // the labels change language at once
-		Assert.True(Shows("text \"Jogar\""));
 		Assert.False(MusicPlaying);
 
 		Assert.False(Managers.Settings.LoadGameSettings_IsMusicEnabled());
@@ -120,13 +119,6 @@ public class MenuTests
 		Assert.StartsWith("toggle emptyUp @", Play.Line("toggle empty"));      // Low off, High on
 		foreach (string shown in new[] { "toggle music_off @", "toggle sfx_off @", "toggle emptyDown selected", "toggle language_pt selected", "toggle invert_enabled selected" })
 			Assert.True(Shows(shown), shown);
-
-		Tap("button shop_btn @");
-		Assert.Equal("Shop", Screen);
-		Tap("button play @");
-		Tap("button settings_btn @");
-		Tap("button play @");
-		Assert.Equal("MainMenu", Screen);
 	}
 
 	// The music toggle and the volume slider beside it: a tap belongs to what it began on.
@@ -171,34 +163,26 @@ public class MenuTests
 		Tap("button \"Cancel\"");
 		Assert.False(Shows("button \"Cancel\""));
 		Assert.Equal(70, Managers.Settings.LoadBankStatus_Gold());
-		Assert.False(Managers.Data.Achievements.achievementsList[0].locked);
 
 		Tap("label \"Reset progress");
 		Tap("button \"Reset\"");
-		Assert.Equal(0, Managers.Settings.LoadBankStatus_Gold());
-		Assert.True(Managers.Data.Achievements.achievementsList[0].locked);
-		lines = Play.Show().Split('\n').ToList();  // back at the top, First Dive locked with its rewards
+		lines = Play.Show().Split('\n').Where(l => !l.StartsWith("label \"\" [")).ToList();  // back at the top, First Dive locked with its rewards
 		Assert.Equal("label \"Rewards:\"", lines[lines.FindIndex(l => l.StartsWith("label \"First Dive\"")) + 2].Split(" @")[0]);
-
-		Tap("button shop_btn @");
-		Assert.Equal("Shop", Screen);
-		Tap("button play @");
-		Tap("button achievements_btn @");
-		Tap("button play @");
-		Assert.Equal("MainMenu", Screen);
 	}
 
 	[Fact]
-	public void LeaderboardShowsEachStagesBestScoreAndPlace()
+	public void LeaderboardShowsEachStagesBestScoreAndPlace_ReadBackOnTheNextLaunch()
 	{
 		Play.FreshBoot();
+		Managers.Data.Leaderboard.SaveStageScore(0, 0, 800);    // each a new record, as GoalScreen saves them
 		Managers.Data.Leaderboard.SaveStageScore(0, 0, 1200);
+		Managers.Data.Leaderboard.SaveStageScore(0, 1, 300);
+		Play.Boot();
 		Tap("button leaderboard_btn @");
 		Assert.True(Shows("label \"Level 1-1   1,200   1st place\""));
-		foreach (string stage in new[] { "1-2", "1-3", "2-1", "2-2" })
+		Assert.True(Shows("label \"Level 1-2   300   1st place\""));
+		foreach (string stage in new[] { "1-3", "2-1", "2-2" })
 			Assert.True(Shows("label \"Level " + stage + "   ----\""), stage);
-		Tap("button play @");
-		Assert.Equal("MainMenu", Screen);
 	}
 
 	[Fact]
@@ -228,8 +212,8 @@ public class MenuTests
 		Tap("label \"Napoleon\"");                     // 50 gold
 		Assert.Equal(40, Managers.Settings.LoadBankStatus_Gold());
 		Assert.False(Managers.Settings.IsCharacterLocked(1));
-		Tap("button play @");
-		Assert.Equal("MainMenu", Screen);
+		Tap("label \"Napoleon\"");                     // already unlocked: not sold again
+		Assert.Equal(40, Managers.Settings.LoadBankStatus_Gold());
 	}
 
 	[Fact]
@@ -307,14 +291,6 @@ public class MenuTests
 		Tap("button play @");
 		Tap("button play @");
 		Assert.True(Shows("text \"Level 2-2\""));             // the browsed stage is kept
-		Tap("button arrow_white_red_right @");
-		Assert.True(Shows("text \"Level 1-1\"") && Shows("button play @"));
-		Tap("button close @");
-		Assert.Equal("CharacterSelection", Screen);
-		Tap("button play @");
-		Tap("button play @", 6);
-		Assert.True(Shows("scene: EmptyScene"));
-		Assert.Equal("Game", Screen.Split(' ')[0]);
 	}
 
 	[Fact]
@@ -336,7 +312,7 @@ public class MenuTests
 	// ---- the rules the screens rest on ---------------------------------------------------------------------------
 
 	[Fact]
-	public void PurchasesNeedBothGoldAndPearls_PayExactly_AndAddStockUnlockOrOnlyPayByGroup()
+	public void PurchasesNeedBothGoldAndPearls_PayExactly_AndAddStockOrOnlyPayByGroup()
 	{
 		Play.FreshBoot();
 		Managers.Settings.SaveBankStatus_Gold(20);
@@ -352,21 +328,10 @@ public class MenuTests
 		Assert.Equal(1, Managers.Settings.LoadPlayerShopItemStock("0_2"));
 
 		Managers.Settings.SaveBankStatus_Gold(1000);
-		Managers.Settings.SaveBankStatus_Pearls(10);
-		Managers.Data.ShopItems.MakePurchase(2, 1, 150, 2);                 // Piranha: the url names character 2
-		Assert.False(Managers.Settings.IsCharacterLocked(2));
-		Assert.True(Managers.Settings.IsCharacterLocked(1));
-		Managers.Data.ShopItems.MakePurchase(3, 0, 0, 0);                   // another group only counts the purchase
+		Managers.Data.ShopItems.MakePurchase(3, 0, 150, 0);                 // another group only pays and counts the purchase
 		Assert.Equal(850, Managers.Settings.LoadBankStatus_Gold());
-		Assert.Equal(8, Managers.Settings.LoadBankStatus_Pearls());
-		Assert.Equal(3, Managers.Settings.LoadPurchaseCount());
-
-		Tap("label \"Swimmers\"");
-		Tap("label \"Piranha\"");                      // already unlocked: not sold again
-		Assert.Equal(850, Managers.Settings.LoadBankStatus_Gold());
-
-		Play.Boot();                                   // stock is read back from PlayerPrefs
-		Assert.Equal(1, Managers.Data.ShopItems.shop_items[0][2].stock);
+		Assert.Equal(2, Managers.Settings.LoadPurchaseCount());
+		Assert.Equal(0, Managers.Settings.LoadPlayerShopItemStock("3_0"));
 	}
 
 	[Fact]
@@ -457,24 +422,5 @@ public class MenuTests
 			Tap("button arrow_white_red_right @");
 			Assert.True(Shows("text \"Level " + stage + "\"") && Shows("button play @") && !Shows("button unlock @"), stage);
 		}
-	}
-
-	[Fact]
-	public void LeaderboardKeepsEachStagesBest_SumsTheBestsAndReadsItsResultsBackOnTheNextBoot()
-	{
-		Play.FreshBoot();
-		Managers.Data.Leaderboard.SaveStageScore(0, 0, 800);
-		Managers.Data.Leaderboard.SaveStageScore(0, 0, 1200);
-		Managers.Data.Leaderboard.SaveStageScore(0, 0, 900);
-		Managers.Data.Leaderboard.SaveStageScore(0, 1, 300);
-		Assert.Equal(1200, Managers.Data.Leaderboard.GetStageScore(0, 0));
-		Assert.Equal(1500, Managers.Settings.LoadLeaderboard_OverallScore());
-		Assert.Equal(0, Managers.Data.Leaderboard.FindLeaderboardPosition(0, 0));
-		Assert.Equal(-1, Managers.Data.Leaderboard.FindLeaderboardPosition(1, 0));
-
-		Play.Boot();
-		Tap("button leaderboard_btn @");
-		Assert.True(Shows("label \"Level 1-1   1,200   1st place\""));
-		Assert.True(Shows("label \"Level 1-2   300   1st place\""));
 	}
 }

@@ -158,17 +158,18 @@ public class SceneComponentTests
 		GameObject go = Inactive("LevelUp");
 		go.AddComponent<AudioSource>().clip = new AudioClip();
 		ParticleEmitter[] emitters = Enumerable.Range(0, 5).Select(i => Child(go, "P" + i).AddComponent<ParticleEmitter>()).ToArray();
+		foreach (ParticleEmitter e in emitters) e.minEmission = e.maxEmission = 1f;   // one particle a burst: the count is the turns
 		go.AddComponent<LevelUpEffect>().particles = emitters;
 		go.SetActive(true);
-		Func<int[]> counts = () => emitters.Select(e => e.particleCount).ToArray();
+		Func<int[]> turns = () => emitters.Select(e => e.particleCount).ToArray();
 
 		Host.RunFrames(1);
 		Assert.True(go.audio.isPlaying);
-		Assert.Equal(new[] { 50, 50, 50, 0, 0 }, counts());
+		Assert.Equal(new[] { 1, 1, 1, 0, 0 }, turns());
 		Host.RunSeconds(0.1f);
-		Assert.Equal(new[] { 50, 50, 50, 50, 0 }, counts());
+		Assert.Equal(new[] { 1, 1, 1, 1, 0 }, turns());
 		Host.RunSeconds(0.5f);
-		Assert.Equal(new[] { 50, 150, 50, 50, 50 }, counts());
+		Assert.Equal(new[] { 1, 3, 1, 1, 1 }, turns());
 		Host.RunSeconds(1.5f);
 		Assert.True(go != null);
 		Host.RunSeconds(0.5f);                      // 2 s after the last burst

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Keeps each stage's results in the leaderboard cache of PlayerPrefsManager (no server): a saved
-/// score joins its stage's results, the stage's best and the overall score (the sum of the bests)
-/// are kept, and a place is that of the stage's best score among its results.
+/// score (a new record, as GoalScreen saves only those) joins its stage's results and is kept as
+/// the stage's best, and a place is that of the stage's best score among its results.
 /// </summary>
 public class LeaderboardManager : MonoBehaviour
 {
@@ -33,14 +33,7 @@ public class LeaderboardManager : MonoBehaviour
 			values[i] = results[i].ToString();
 		}
 		Managers.Settings.SaveLeaderboard_LevelResults(world, stage, string.Join(",", values));
-		
-		// A stage without a best reads 0, so its first score adds itself to the overall score.
-		int best = Managers.Settings.LoadLeaderboard_LevelScore(world, stage);
-		if (score > best)
-		{
-			Managers.Settings.SaveLeaderboard_OverallScore(Managers.Settings.LoadLeaderboard_OverallScore() + score - best);
-			Managers.Settings.SaveLeaderboard_LevelScore(world, stage, score);
-		}
+		Managers.Settings.SaveLeaderboard_LevelScore(world, stage, score);
 	}
 	
 	/// <summary>

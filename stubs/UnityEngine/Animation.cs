@@ -35,16 +35,12 @@ namespace UnityEngine
 			set { mode = value; foreach (AnimationState s in States()) s.wrapMode = value; }
 		}
 
-		public bool isPlaying { get { return States().Exists(s => s.enabled); } }
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			if (clip == null) return;
 			States().RemoveAll(s => s.name == newName);
 			States().Add(NewState(clip, newName));
 		}
-
-		public bool Play() { return clip != null && Play(clip.name); }
 
 		// starts the named state from the beginning and stops the others; false when no clip has that name
 		public bool Play(string name)
@@ -56,8 +52,6 @@ namespace UnityEngine
 			target.time = 0f;
 			return true;
 		}
-
-		public void Stop() { foreach (AnimationState s in States()) { s.enabled = false; s.time = 0f; } }
 
 		// the default clip counts as a state under its own name
 		AnimationState Find(string name)

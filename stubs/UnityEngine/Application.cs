@@ -9,7 +9,6 @@ namespace UnityEngine
 	public sealed class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 
 		public static int loadedLevel { get { return Runtime.loadedLevel; } }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		bool playing;
 
 		public AudioClip clip;
-		public bool loop;
 		public bool bypassEffects;
 		public float pitch = 1f;
 		public float panLevel = 1f;

@@ -23,7 +23,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public float range = 10f;
-		public Color color = Color.white;
 	}
 
 	public class Projector : Behaviour

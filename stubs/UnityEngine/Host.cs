@@ -29,8 +29,6 @@ namespace UnityEngine
 			Resources.prefabs[Resources.Normalize(resourcesPath)] = prefab;
 		}
 
-		public static void SetScreenSize(int width, int height) { Screen.SetSize(width, height); }
-
 		// Loads scene 0 within the first frame (no OnLevelWasLoaded for it, as in Unity at launch).
 		public static void Start()
 		{

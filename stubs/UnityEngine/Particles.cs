@@ -13,7 +13,6 @@ namespace UnityEngine
 		public int particleCount { get { return count; } }
 
 		public void Emit() { count += Mathf.RoundToInt(Random.Range(minEmission, maxEmission)); }
-		public void Emit(int n) { if (n > 0) count += n; }
 	}
 
 	public class ParticleSystem : Component

@@ -1,13 +1,12 @@
 // Stand-in for Unity's engine: colliders, Rigidbody, CharacterController and the contact records (state only; no physics simulation runs).
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Impulse = 1 }
 
 	public enum CollisionFlags { None = 0 }
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public bool isTrigger;
 
 		// the point of the collider's world-space box nearest to the position
@@ -62,20 +61,11 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
-		public float mass = 1f;
-		public bool isKinematic;
 
-		// forces only change the kept velocity (over one 0.02 s physics step for continuous forces)
+		// an impulse only changes the kept velocity (of a body of mass 1)
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			if (isKinematic) return;
-			switch (mode)
-			{
-				case ForceMode.Force: velocity += force * (0.02f / mass); break;
-				case ForceMode.Acceleration: velocity += force * 0.02f; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
-				case ForceMode.VelocityChange: velocity += force; break;
-			}
+			velocity += force;
 		}
 	}
 
@@ -88,7 +78,6 @@ namespace UnityEngine
 	public class ControllerColliderHit
 	{
 		public Collider collider;
-		public Vector3 point;
 
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }

@@ -16,8 +16,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return table.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return table.ContainsKey(key); }
-		public static void DeleteKey(string key) { table.Remove(key); }
 		public static void DeleteAll() { table.Clear(); }
-		public static void Save() { }
 	}
 }

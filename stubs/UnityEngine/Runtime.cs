@@ -403,7 +403,6 @@ namespace UnityEngine
 				GameObject dst = new GameObject(src.name, false);
 				dst.tag = src.tag;
 				dst.layer = src.layer;
-				dst.isStatic = src.isStatic;
 				dst.activeFlag = src.activeFlag;
 				map[src] = dst;
 				map[t] = dst.transform;
@@ -479,7 +478,6 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.scaledDelta = Time.FrameSeconds * Time.timeScale;
 			Time.timeD += Time.scaledDelta;
-			Time.realtimeD += Time.FrameSeconds;
 
 			RunStarts();
 

@@ -1,10 +1,10 @@
-// Stand-in for Unity's engine: Time. One frame is 1/50 s; scaled time follows timeScale, realtimeSinceStartup does not.
+// Stand-in for Unity's engine: Time. One frame is 1/50 s; scaled time follows timeScale.
 namespace UnityEngine
 {
 	public sealed class Time
 	{
 		internal const float FrameSeconds = 0.02f;
-		internal static double timeD, realtimeD, fixedTimeD;
+		internal static double timeD, fixedTimeD;
 		internal static float scaledDelta;
 		internal static bool inFixedStep;
 		static float scale = 1f;
@@ -13,12 +13,11 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : scaledDelta; } }
 		public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
 		public static float fixedDeltaTime { get; set; } = FrameSeconds;
-		public static float realtimeSinceStartup { get { return (float)realtimeD; } }
 		public static int frameCount { get; internal set; }
 
 		internal static void ResetClock()
 		{
-			timeD = realtimeD = fixedTimeD = 0;
+			timeD = fixedTimeD = 0;
 			scaledDelta = 0f;
 			inFixedStep = false;
 			scale = 1f;
