@@ -121,16 +121,20 @@ public class UIToolkit : MonoBehaviour
 			{
 				// Every element that takes touches wants their end.
 				if (e.destroyed || e.hidden || e.bornFrame == Time.frameCount || !e.Wants(TouchPhase.Ended)) continue;
-				if (px < e.x || px > e.x + e.width || py < e.y || py > e.y + e.height) continue;
+				if (!Holds(e, new UIEdgeOffsets(0), px, py)) continue;
 				if (touched == null || e.depth <= touched.depth) touched = e;
 			}
 		}
 		UIObject target = touched;
 		if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) touched = null;
 		if (target == null || target.destroyed || target.hidden || !target.Wants(phase)) return;
-		UIEdgeOffsets o = target.TouchOffsets;
-		if (px < target.x - o.left || px > target.x + target.width + o.right || py < target.y - o.top || py > target.y + target.height + o.bottom) return;
-		target.Touch(phase, px);
+		if (Holds(target, target.TouchOffsets, px, py)) target.Touch(phase, px);
+	}
+
+	// Whether the element's rectangle, grown by the offsets, holds the point (pixels from the top left).
+	static bool Holds(UIObject e, UIEdgeOffsets o, float px, float py)
+	{
+		return px >= e.x - o.left && px <= e.x + e.width + o.right && py >= e.y - o.top && py <= e.y + e.height + o.bottom;
 	}
 
 	static IEnumerable<string> Describe()
