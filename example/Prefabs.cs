@@ -15,9 +15,11 @@ static class HostPrefabs
 		for (int world = 1; world <= 5; world++)
 			Host.RegisterPrefab(Serialized + "World" + world + "/SeaFloor", Host.NewPrefab("SeaFloor"));
 
-		// The water surface: Underwater reads its height by tag; WaterSplasher splashes where the player crosses it.
+		// The water surface: Underwater reads its height by tag; WaterSplasher splashes where the player crosses it. It
+		// spans any run: the 30 s clock, two checkpoints' 2 s each and a revive's 10 s at the boosted 270 units a second
+		// reach z 11880 from the level's start at 0.
 		GameObject water = Tagged(Host.NewPrefab("WaterLevel"), "WaterLevel");
-		Trigger(water).size = new Vector3(1000f, 1f, 5000f);
+		Trigger(water).size = new Vector3(1000f, 1f, 24000f);
 		water.AddComponent<WaterSplasher>().Prefab = Host.NewPrefab("WaterSplash");
 		Register("WaterLevel", water);
 

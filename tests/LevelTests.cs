@@ -216,7 +216,7 @@ public class LevelTests
 			Play.FreshBoot();
 			Managers.Settings.SaveAchievementLockedStatus(0);   // First Dive, which the first goal would win first
 			ToRun(false);
-			if (shapeshifted) Play.Do("touch ShapeshifterItem");
+			Play.Do(shapeshifted ? "touch ShapeshifterItem" : "run 20");   // the swimmer's jump comes late in the run
 			Play.Do("drag 480 400 480 200");
 			TouchTheSurfaceWhereItIsCrossed(true);
 			TouchTheSurfaceWhereItIsCrossed(false);
