@@ -136,6 +136,26 @@ public class LevelObjectTests
 	}
 
 	[Fact]
+	public void APortalEntrySendsThePlayerToTheNextPortalsSpawnPoint()
+	{
+		StartRun(1);
+		Managers.Game.portals = new System.Collections.Generic.List<GameObject>();
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject go = new GameObject("Portal" + i);
+			go.AddComponent<AudioSource>();
+			go.AddComponent<PortalItem>().portal_id = i;
+			go.transform.position = new Vector3(0f, -5f, 300f * (i + 1));
+			GameObject spawn = new GameObject("SpawnPoint");
+			spawn.transform.parent = go.transform;
+			spawn.transform.localPosition = new Vector3(0f, 0f, 20f);
+			Managers.Game.portals.Add(go);
+		}
+		Managers.Game.portals[0].SendMessage("OnTriggerEnter", Player().collider);
+		Assert.Equal(new Vector3(0f, -5f, 620f), Player().transform.position);
+	}
+
+	[Fact]
 	public void TheTurretFiresItsPooledBulletsAShieldTakesOneHitAndABulletHitCosts100Health()
 	{
 		StartRun(2);
@@ -172,8 +192,15 @@ public class LevelObjectTests
 		StartRun(2);
 		Runner_EnemyAI_Fish fish = Object.FindObjectOfType<Runner_EnemyAI_Fish>();
 		Vector3 start = fish.transform.position;
-		Play.Do("run 1");
+		float path = 0f;
+		for (int i = 0; i < 50; i++)
+		{
+			Vector3 before = fish.transform.position;
+			Host.RunFrames(1);
+			path += Vector3.Distance(before, fish.transform.position);
+		}
 		Assert.True(Vector3.Distance(start, fish.transform.position) > 3f, "the fish wanders");
+		Assert.Equal(fish.moveSpeed, path, 1);   // once a frame, at its own speed
 
 		// A bullet's contact is no kill; the player's is: the skin hides and the kill sound plays.
 		Bullet bullet = Object.FindObjectOfType<Bullet>();

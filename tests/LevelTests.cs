@@ -184,9 +184,12 @@ public class LevelTests
 		Assert.Equal(10, Managers.Game.GetScore_Value());
 		Assert.InRange(Managers.Game.GetTimeLeft(), time + 1.8f, time + 2.0f);
 
+		Managers.Settings.SaveBankStatus_Gold(123);
 		Play.Do("touch GoalItem");
 		Assert.Equal(GameManager.GameState.GameWin, Managers.Game.State);
 		Assert.Contains("screen: Game / Goal", Play.Show());
+		Assert.Contains("label \"123\"", Play.Do("run 7", "show"));   // the bank shows after the score
+
 	}
 
 	[Fact]
@@ -371,7 +374,11 @@ public class LevelTests
 		GameEventManager.TriggerRestart();
 		Play.RunUntil(() => Managers.Game.State == GameManager.GameState.Run, 5);
 		float walkSpeed = Managers.Game.PlayerMovement.walkSpeed;
+		GameObject form = Host.NewPrefab("Form");                       // the pickup's own form is the one taken
+		Host.NewPrefab("Fin").transform.parent = form.transform;
+		UnityEngine.Object.FindObjectOfType<ShapeShiftItem>().prefab = form;
 		Play.Do("touch ShapeshifterItem");
+		Assert.NotNull(Managers.Game.Player.transform.FindChild("_SHAPESHIFT/Fin"));
 		Assert.NotEqual(walkSpeed, Managers.Game.PlayerMovement.walkSpeed);
 		Play.Do("run 20.1");
 		Assert.Equal(walkSpeed, Managers.Game.PlayerMovement.walkSpeed);

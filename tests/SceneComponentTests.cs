@@ -364,6 +364,7 @@ public class SceneComponentTests
 		ProceduralSinItems sin = go.AddComponent<ProceduralSinItems>();
 		sin.objectPrefab = Host.NewPrefab("Coin");
 		sin.applyRotation = true;
+		new GameObject("Coin(Clone)").transform.parent = go.transform;   // made earlier in the editor
 		go.SetActive(true);
 		Host.RunFrames(1);
 
@@ -404,6 +405,7 @@ public class SceneComponentTests
 
 		GameEventManager.TriggerGameStart();
 		Assert.True(trail.activeSelf);
+		Assert.True(bubbles.isPlaying);             // a stopped emitter plays again
 		GameEventManager.TriggerBoost();
 		Assert.Equal(100, emitters[0].particleCount);
 		Assert.False(emitters[0].loop);
@@ -414,6 +416,11 @@ public class SceneComponentTests
 		Assert.True(bubbles.isPlaying);
 		Managers.Game.SetState(GameManager.GameState.Run);
 		GameEventManager.TriggerGameOver(false);
+		Assert.False(bubbles.isPlaying);
+
+		UnityEngine.Object.Destroy(go);                         // a destroyed manager drives its emitters no more
+		Host.RunFrames(1);
+		GameEventManager.TriggerGameStart();
 		Assert.False(bubbles.isPlaying);
 		NoExceptions();
 	}

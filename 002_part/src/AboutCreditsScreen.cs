@@ -301,6 +301,10 @@ public class AboutCreditsScreen : GenericScreen {
 			
 			iPhoneInput.touches[0].timeDelta = Time.time;
             iPhoneInput.touches[0].phase = iPhoneTouchPhase.Stationary;
+			//a quick click is released in this frame already
+			if (Input.GetMouseButtonUp(0)) {
+                iPhoneInput.touches[0].phase = iPhoneTouchPhase.Ended;
+			}
 			break;
 		
 		case iPhoneTouchPhase.Stationary:

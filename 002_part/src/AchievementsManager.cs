@@ -102,8 +102,9 @@ public class AchievementsManager
 	{
 		for (int i=0; i < achievementsList.Count; i++)
 		{
-            // Runs after ProcessRawData, so saved status overwrites the locked = true default.
-            achievementsList[i].locked = Managers.Settings.LoadAchievementLockedStatus(i);
+            // Runs after ProcessRawData, so saved status overwrites the locked = true default. Read
+            // by element id, the key the unlock is saved under.
+            achievementsList[i].locked = Managers.Settings.LoadAchievementLockedStatus(achievementsList[i].element_id);
         }
 	}
 

@@ -494,6 +494,10 @@ public class AchievementsScreen : GenericScreen {
                         // finish initializing touch
                         iPhoneTouch.timeDelta = Time.time;
                         iPhoneTouch.phase     = iPhoneTouchPhase.Stationary;
+                        // A quick click is released in this frame already.
+                        if (Input.GetMouseButtonUp(0)) {
+                            iPhoneTouch.phase     = iPhoneTouchPhase.Ended;
+                        }
                         break;
 
                     case iPhoneTouchPhase.Stationary:            
@@ -514,10 +518,10 @@ public class AchievementsScreen : GenericScreen {
 
                         // Release is checked after the move test, so a frame that both moves and
                         // releases ends the touch with that frame's delta kept for the fling.
+                        // scroll_flag stays set through the release; Ended clears it next frame.
                         if (Input.GetMouseButtonUp(0)) {
                             iPhoneTouch.timeDelta = Time.time;
                             iPhoneTouch.phase     = iPhoneTouchPhase.Ended;
-                            scroll_flag = false;
                         }
                         break;
                         
@@ -540,7 +544,6 @@ public class AchievementsScreen : GenericScreen {
                         if (Input.GetMouseButtonUp(0)) {
                             iPhoneTouch.timeDelta = Time.time;
                             iPhoneTouch.phase     = iPhoneTouchPhase.Ended;
-                            scroll_flag = false;
                         }
                         break;
 

@@ -470,6 +470,8 @@ public class AudioManager : MonoBehaviour {
 		// The volume is set to zero at once, so Crossfade does not bring the stopped channel back
 		// to an audible level.
 		SetVolume(musicChan, 0);
+		// Forgotten, so asking for the same track again starts it.
+		currentSongName = string.Empty;
 	}
 	
 	#region SPECIFIC_SFX
@@ -623,9 +625,7 @@ public class AudioManager : MonoBehaviour {
 	}
 	
 	public void PlayShapeshiftSound(){
-		// This stores its source in the shield slot. ForceStopShieldSound will therefore also cut
-		// this sound.
-		shieldActiveSound = PlaySFX(SFX_TYPE.activate_shapeshift);
+		PlaySFX(SFX_TYPE.activate_shapeshift);
 	}
 	
 	public void PlayUnshapeshiftSound(){

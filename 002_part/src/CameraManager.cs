@@ -100,9 +100,9 @@ public class CameraManager : MonoBehaviour
 		bloodyCameraSprite = Managers.Screen.buttonsToolkit.addSprite("blood_camera_" + imageID + ".png", 0, 0, 1);
 		bloodyCameraSprite.setSize(Screen.width, Screen.height);
 		bloodyCameraSprite.positionFromCenter(0, 0);
-		// Started by reference, so StopCoroutine by name in ClearBloodyCamera may not stop it;
-		// ClearBloodyCamera also stops the running animation directly.
-		StartCoroutine(fadeBloodyCamera());
+		// Started by name, so StopCoroutine by name in ClearBloodyCamera stops it before a new hit
+		// starts its own.
+		StartCoroutine("fadeBloodyCamera");
 	}
 	
 	public void ClearBloodyCamera()

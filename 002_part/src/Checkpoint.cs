@@ -69,8 +69,8 @@ public class CheckPoint : MonoBehaviour
         GameEventManager.Restart += RestartEvent;
         GameEventManager.GameCleanUp += OnCleanUp;
 
-        // Runs at 20 Hz rather than every frame, so the rotation and duration steps below use
-        // Time.deltaTime of the current frame, not the 0.05 s interval.
+        // Runs at 20 Hz rather than every frame, so the rotation and duration steps below use the
+        // 0.05 s interval, not Time.deltaTime of the current frame.
         InvokeRepeating("MyUpdate", 0.0f, 0.05f);
     }
 
@@ -93,9 +93,9 @@ public class CheckPoint : MonoBehaviour
             if(circles != null)
             {
                 // The spin is 200 times the idle speed while the touched effect runs.
-                circles.Rotate(rotationVelocity * 200.0f * Time.deltaTime);
+                circles.Rotate(rotationVelocity * 200.0f * 0.05f);
             }
-            spin_fx_duration_count += Time.deltaTime; 
+            spin_fx_duration_count += 0.05f; 
 
             Fade(); 
         }
@@ -103,7 +103,7 @@ public class CheckPoint : MonoBehaviour
         {
             if(circles != null)
             {
-                circles.Rotate(rotationVelocity * Time.deltaTime);
+                circles.Rotate(rotationVelocity * 0.05f);
             }
         }
     }

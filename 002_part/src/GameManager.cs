@@ -521,8 +521,8 @@ public class GameManager : MonoBehaviour {
 		{
 			nextId = 0;
 		}
-		transform.position = portals[nextId].transform.FindChild("SpawnPoint").transform.position;
-		transform.rotation = portals[nextId].transform.rotation;
+		playerGameObj.transform.position = portals[nextId].transform.FindChild("SpawnPoint").transform.position;
+		playerGameObj.transform.rotation = portals[nextId].transform.rotation;
 	}	
 	
 	

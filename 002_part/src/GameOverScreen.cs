@@ -298,7 +298,7 @@ public class GameOverScreen : GenericScreen
 
         if (reviveBtn != null)
         {
-            reviveBtn.onTouchUp += HandleReviveBtn_onTouchUp;
+            reviveBtn.onTouchUp -= HandleReviveBtn_onTouchUp;
         }
         
         if (reviveBtn != null)

@@ -161,10 +161,11 @@ public class GameStartScreen : GenericScreen
         if(levelNameText != null)
             levelNameText.destroy();
 
-        // These have no null check, so ClearWindow must only run after DrawWindow has created
-        // them.
-        healthIndicatorText.destroy();
-        healthIndicatorSprite.destroy();
+        if (healthIndicatorText != null)
+            healthIndicatorText.destroy();
+
+        if (healthIndicatorSprite != null)
+            healthIndicatorSprite.destroy();
     }
 
     IEnumerator AnimateGameStart()

@@ -124,6 +124,7 @@ public class GoalScreen : GenericScreen
 			displayTitle = true;
 			displayScore = true;
 			displayButtons = true;
+			displayBank = true;
 			displayPlayerPerformanceReviewTag = false;
 			
 			// Reactivation skips the count-up, so the level score already includes the time bonus
@@ -131,10 +132,11 @@ public class GoalScreen : GenericScreen
 			currentLevelScore = Managers.Game.GetScore_Value () + (int)Managers.Game.GetTimeLeft() * 2;
 			visibleLevelScore = currentLevelScore;
 			
-			currentTotalCoinScore = Managers.Settings.LoadBankStatus_Gold () + Managers.Game.GetScore_Coins ();
+			// The animated path has already saved this level's pickups to the bank.
+			currentTotalCoinScore = Managers.Settings.LoadBankStatus_Gold ();
 			visibleTotalCoinScore = currentTotalCoinScore;
 			
-			currentTotalPearlScore = Managers.Settings.LoadBankStatus_Pearls () + Managers.Game.GetScore_Pearls ();
+			currentTotalPearlScore = Managers.Settings.LoadBankStatus_Pearls ();
 			visibleTotalPearlScore = currentTotalPearlScore;
 			
 			levelRank = Managers.Game.GetLevelRank ();
@@ -492,6 +494,12 @@ public class GoalScreen : GenericScreen
 
 		yield return new WaitForSeconds (1.0f);
 		ClearExtraTimeLabel();
+		
+		// BANK -----------------------------
+		// Counts from the balance before this level up to the saved one.
+		displayBank = true;
+		iTween.ValueTo (gameObject, iTween.Hash ("from", visibleTotalCoinScore, "to", currentTotalCoinScore, "onupdate", "ChangeVisibleTotalCoinScore", "delay", 0.2f, "time", 0.5f));
+		iTween.ValueTo (gameObject, iTween.Hash ("from", visibleTotalPearlScore, "to", currentTotalPearlScore, "onupdate", "ChangeVisibleTotalPearlScore", "delay", 0.2f, "time", 0.5f));
 		// Stars appear one at a time with a 0.3 s gap; a rank of 0 or less shows none and skips
 		// the 1.5 s pause.
 		if (levelRank > 0) {

@@ -628,6 +628,11 @@ public class InGameAchievementsScreen : GenericScreen
             // Simulate a touch stay
             iPhoneInput.touches[0].timeDelta = Time.time;
             iPhoneInput.touches[0].phase = iPhoneTouchPhase.Stationary;
+            // A quick click is released in this frame already.
+            if (Input.GetMouseButtonUp(0))
+            {
+                iPhoneInput.touches[0].phase = iPhoneTouchPhase.Ended;
+            }
         }
         else if (iPhoneInput.touches[0].phase == iPhoneTouchPhase.Stationary)
         {
@@ -649,9 +654,8 @@ public class InGameAchievementsScreen : GenericScreen
                 // Simulate a touch up
                 iPhoneInput.touches[0].timeDelta = Time.time;
                 // Ended keeps the last positionDelta, and the scroll turns that into inertia on
-                // the next frame.
+                // the next frame. scroll_flag stays set through the release; Ended clears it then.
                 iPhoneInput.touches[0].phase = iPhoneTouchPhase.Ended;
-                scroll_flag = false;
             }
 
         }
@@ -681,8 +685,6 @@ public class InGameAchievementsScreen : GenericScreen
                 // Simulate a touch up
                 iPhoneInput.touches[0].timeDelta = Time.time;
                 iPhoneInput.touches[0].phase = iPhoneTouchPhase.Ended;
-
-                scroll_flag = false;
             }
         }
         else if (iPhoneInput.touches[0].phase == iPhoneTouchPhase.Ended)

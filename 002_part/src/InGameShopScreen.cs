@@ -977,6 +977,10 @@ public class InGameShopScreen : GenericScreen {
                 // Began lasts exactly one frame, the frame DoTouchSimScroll uses to stop any
                 // inertia.
                 iPhoneInput.touches[0].phase = iPhoneTouchPhase.Stationary;
+                // A quick click is released in this frame already.
+                if (Input.GetMouseButtonUp(0)) {
+                    iPhoneInput.touches[0].phase = iPhoneTouchPhase.Ended;
+                }
 
                 break;
             case iPhoneTouchPhase.Stationary:
@@ -996,13 +1000,12 @@ public class InGameShopScreen : GenericScreen {
 
                 }
 
-                // Mouse up wins over a move in the same frame, so scroll_flag ends false and the
-                // release can count as a click.
+                // scroll_flag stays set through the release, so OnGUI doesn't take the end of a
+                // drag for a click; Ended clears it on the next frame.
                 if (Input.GetMouseButtonUp(0)) {
 
                     iPhoneInput.touches[0].timeDelta = Time.time;
                     iPhoneInput.touches[0].phase = iPhoneTouchPhase.Ended;
-                    scroll_flag = false;
                 }
 
                 break;
@@ -1027,7 +1030,6 @@ public class InGameShopScreen : GenericScreen {
 
                     iPhoneInput.touches[0].timeDelta = Time.time;
                     iPhoneInput.touches[0].phase = iPhoneTouchPhase.Ended;
-                    scroll_flag = false;
                 }
 
                 break;

@@ -27,8 +27,7 @@ public class LevelLoader : MonoBehaviour {
             string res = "Prefabs/" + type.PrefabType.ToString();
             Object prefab = Resources.Load(res);
             Vector3 pos = type.GetVector3();
-            // The stored rotation is not used; every piece spawns with identity rotation.
-            GameObject tmpPre = Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+            GameObject tmpPre = Instantiate(prefab, pos, type.GetQuaternion()) as GameObject;
             tmpPre.transform.parent = wallHolder;
         }
     }

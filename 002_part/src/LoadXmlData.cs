@@ -18,12 +18,7 @@ public class LoadXmlData {
 	
 	public void GetGameCharactersData() 
 	{	
-		// Only the characters loader keeps an asset already set; if another loader ran first,
-		// GameAsset holds that file and characters get parsed from it.
-		if(GameAsset == null) 
-		{
-			GameAsset = Resources.Load("XML/GameCharacterProfiles") as TextAsset;
-		}
+		GameAsset = Resources.Load("XML/GameCharacterProfiles") as TextAsset;
 		
 		XmlDocument xmlDoc = new XmlDocument();
 		// With no resolver, external DTDs and entities are never fetched while parsing.
@@ -80,8 +75,7 @@ public class LoadXmlData {
 	
 	public void GetGameStagesData() 
 	{	
-		// Always reloads and overwrites GameAsset, changing what a later GetGameCharactersData
-		// call parses.
+		// Always reloads and overwrites GameAsset, as every loader does.
 		GameAsset = Resources.Load("XML/StagesProfiles") as TextAsset;
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;

@@ -79,9 +79,9 @@ public class LocalizationTextManager : MonoBehaviour
         {
             while ((line = reader.ReadLine()) != null)
             {
-                // Splitting on every colon keeps only the text before the second one, so "a:b:c"
-                // stores "b"; blank lines are logged as format errors.
-                var lineData = line.Trim().Split(':');
+                // Split at the first colon only, so "a:b:c" stores "b:c"; blank lines are logged
+                // as format errors.
+                var lineData = line.Trim().Split(new char[] { ':' }, 2);
                  
                 // Each entry is of the form key:value.
                  

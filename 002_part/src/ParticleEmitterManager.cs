@@ -18,9 +18,20 @@ public class ParticleEmitterManager : MonoBehaviour
 	    Stop();
 	}
 	
+	// Releases the static events, so a destroyed manager no longer drives the emitters.
+	void OnDestroy ()
+	{
+	    GameEventManager.GameStart -= GameStart;
+	    GameEventManager.GameOver -= GameOver;
+	    GameEventManager.Boost -= Boost;
+	}
+	
 	private void GameStart(){
-		for (int i=0; i< emitters.Length; i++)
-		emitters[i].gameObject.SetActive(true);
+		for (int i=0; i< emitters.Length; i++) {
+			emitters[i].gameObject.SetActive(true);
+			// Stopped systems on active objects start again only when told to play.
+			emitters[i].Play();
+		}
 	}
 	private void Stop(){
 		for (int i=0; i< emitters.Length; i++)

@@ -46,9 +46,9 @@ public class PlayerAbilitiesManager : MonoBehaviour {
 
     public void ActivateAbility(PlayerAbility.Abilities type)
     {
-        // An ability that is already active is restarted rather than added again, so each type
-        // appears at most once in the lists.
-        if (IsAbilityActive(type))
+        // An ability that is already tracked, even one that has disabled itself, is restarted
+        // rather than added again, so each type appears at most once in the lists.
+        if (active_abilities_types.IndexOf((int)type) > -1)
         {
             ReactivateAbility(type);
         }
@@ -321,7 +321,7 @@ public class PlayerAbilitiesManager : MonoBehaviour {
         // Any current form is removed first, so at most one shapeshift form is active. Only the
         // first active form found is removed.
         DeactivateShapeshifter();
-        ActivateAbilityWithPrefab(PlayerAbility.Abilities.Shapeshift_pirana, PlayerAbility.GetDefaultCharacterShapeshiftPrefab());
+        ActivateAbilityWithPrefab(PlayerAbility.Abilities.Shapeshift_pirana, prefab);
     }
 
     /// <summary>

@@ -16,11 +16,15 @@ public class PortalItem : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-        // Never unsubscribed, so the static event keeps a reference to this portal after it is
-        // destroyed.
+        // Released in OnDestroy, so the static event keeps no destroyed portal.
         GameEventManager.GameOver += GameOver;
 
 	}
+
+    void OnDestroy()
+    {
+        GameEventManager.GameOver -= GameOver;
+    }
 	
 	// Update is called once per frame
 	void Update () 

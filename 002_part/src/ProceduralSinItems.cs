@@ -25,6 +25,11 @@ public class ProceduralSinItems : MonoBehaviour
 	void Start () 
 	{
 		v3Axis.Normalize();	
+		// Items made earlier in the editor are already children; they go before the new set is made.
+		for(int i = transform.childCount - 1; i >= 0; i--)
+		{
+			DestroyImmediate(transform.GetChild(i).gameObject);
+		}
 		GenerateItems();
 	}
 	

@@ -74,6 +74,8 @@ public class Runner_EnemyAI_Fish : MonoBehaviour
     {
         myTransform.GetChild(0).gameObject.SetActive(true); // skin
         _state = Runner_EnemyAI_Fish.State.Init;
+        // A round that ended without a kill leaves the loop running; it is stopped before a new one starts.
+        StopCoroutine("FSM");
         StartCoroutine("FSM");
     }
 
@@ -131,11 +133,8 @@ public class Runner_EnemyAI_Fish : MonoBehaviour
 
     void Search()
     {
-        if (_target == null)
-        {
-            Wander();
-        }
-        else
+        // A fish with no leader keeps searching; Update already wanders it every frame.
+        if (_target != null)
         {
             _state = State.Decide;
         }

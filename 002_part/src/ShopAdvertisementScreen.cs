@@ -178,7 +178,7 @@ public class ShopAdvertisementScreen : GenericScreen
 		shopButton.onTouchUp += HandleShopButtononTouchUp;
 
 		shopButtonText = uiTextS.addTextInstance(Managers.LocalizationText.Get("shop_title_label"), 0f, 0f, 0.20f * (float) Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
-		shopButtonText.pixelsFromTopRight(20 + (int) shopButton.height + 20, 20 + (int) (shopButton.width * 0.5f - shopButton.width * 0.5f));
+		shopButtonText.pixelsFromTopRight(20 + (int) shopButton.height + 20, 20 + (int) (shopButton.width * 0.5f - shopButtonText.width * 0.5f));
 
 		StartCoroutine (AnimateShopButton ());
 

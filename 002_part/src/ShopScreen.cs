@@ -168,6 +168,7 @@ public class ShopScreen : GenericScreen
 			shopButton.onTouchUp -= HandleShopButton_onTouchUp;
 			shopButton.destroy();
 			shopText.destroy();
+			shopButton = null;
 		}
 	}
 	
@@ -178,6 +179,7 @@ public class ShopScreen : GenericScreen
 			moreButton.onTouchUp -= HandleGetMoreButton_onTouchUp;
 			moreButton.destroy();
 			moreText.destroy();
+			moreButton = null;
 		}
 	}
 	
@@ -593,7 +595,7 @@ public class ShopScreen : GenericScreen
 						}
 						else if( type == ShopItem.ShopItemTypes.Like )
 						{
-							Application.ExternalEval("http://www.facebook.com/plugins/likebox.php?href=https%3A%2F%2Fwww.facebook.com%2Fpages%2FExampleGame%2F000000000000000&width=292&height=290&show_faces=true&colorscheme=light&stream=false&show_border=false&header=true&appId=YOUR_FACEBOOK_APP_ID");
+							Application.OpenURL("http://www.facebook.com/plugins/likebox.php?href=https%3A%2F%2Fwww.facebook.com%2Fpages%2FExampleGame%2F000000000000000&width=292&height=290&show_faces=true&colorscheme=light&stream=false&show_border=false&header=true&appId=YOUR_FACEBOOK_APP_ID");
 						}
 					}
 					else if( currentPage == ShoppingPage.Consumables || currentPage == ShoppingPage.Upgrades || currentPage == ShoppingPage.Unlocks )

@@ -8,12 +8,12 @@ public class SimpleBlink : MonoBehaviour {
 	public float fade_speed = 0.05f; // the higher, the faster
 	
 	void Awake() {
-	
+		// The alpha the blink restores each cycle, read once, before OnEnable's fade takes its
+		// first step.
+		default_alpha = renderer.material.color.a;
 	}
 	
 	void Start () {
-		// The alpha the blink restores each cycle, read once.
-		default_alpha = renderer.material.color.a;
 	}
 	
 	void OnEnable() {
@@ -32,7 +32,7 @@ public class SimpleBlink : MonoBehaviour {
 		StopCoroutine ("FadeAnimation");
 		renderer.material.color = new Color(renderer.material.color.r, 
 						                    renderer.material.color.g, 
-											renderer.material.color.b, 1.0f);	
+											renderer.material.color.b, default_alpha);	
 		gameObject.SetActive(false);
 	}
 	

@@ -11,8 +11,9 @@ public class SingletonObject : MonoBehaviour {
 	protected virtual void OnLevelWasLoaded(int level) {		
 		//destroy the loading screen before rendering the next level
 		if (level == 0) {
-			// Loading the scene at build index 0 destroys this object; any other scene keeps the
-			// registered instance and removes the copies.
+			// Loading the scene at build index 0 destroys this object, and the next instance to
+			// register takes its place; any other scene keeps the registered instance and removes
+			// the copies.
 			Destroy(this.gameObject);
 		}
 		else {		

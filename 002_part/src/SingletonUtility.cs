@@ -12,6 +12,11 @@ public class SingletonUtility {
 	
 	public static void destroyOtherExistingObjects(Behaviour objectType) {
 	
+		// An instance destroyed since it registered (SingletonObject at scene 0) gives way to the caller.
+		if (registeredSingletons.ContainsKey(objectType.GetType().ToString()) && registeredSingletons[objectType.GetType().ToString()] == null) {
+			registeredSingletons[objectType.GetType().ToString()] = objectType;
+		}
+		
 		if (registeredSingletons.ContainsKey(objectType.GetType().ToString())) {
 		
 			Behaviour[] objs = Object.FindObjectsOfType(objectType.GetType())  as Behaviour[];

@@ -170,8 +170,7 @@ public class StagesManager
 	
 	public int GetCurrentWorldStageCount()
 	{
-		// Always world 0, whatever world is selected.
-		int worldIndex = 0;
+		int worldIndex = Managers.Settings.LoadCurrentWorldIndex();
 		
 		return GetWorldStageCount(worldIndex);
 	}
@@ -180,7 +179,7 @@ public class StagesManager
 		return items[group_id];
 	}
 	public List<StageData> GetAllStagesFromCurrentWorld() {
-		int worldIndex = 0;
+		int worldIndex = Managers.Settings.LoadCurrentWorldIndex();
 		
 		return GetAllStagesFromWorld(worldIndex);
 	}

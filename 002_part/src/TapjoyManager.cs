@@ -70,7 +70,7 @@ public class TapjoyManager : MonoBehaviour
 	}
 
 	// Unsubscribe from events when the MonoBehaviour dies
-	void OnDisable()
+	void OnDestroy()
 	{
 		print( "Manager Disabling and removing Tapjoy Events" );
 		// unsubscribe from all Tapjoy events
@@ -96,7 +96,7 @@ public class TapjoyManager : MonoBehaviour
 		TapjoyPlugin.viewClosed -= HandleViewClosed;
 		TapjoyPlugin.showOffersFailed -= HandleShowOffersFailed;
 
-		// Also stops the repeating reconnect check started in Start, so a disabled manager no
+		// Also stops the repeating reconnect check started in Start, so a destroyed manager no
 		// longer polls the connection.
 		CancelInvoke ();
 	}
