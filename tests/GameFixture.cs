@@ -70,6 +70,14 @@ static class Play
 		return printed;
 	}
 
+	/// <summary>Drags 10 px sideways from the centre of Line(START), then runs 0.2 s: a short drag that scrolls no list.</summary>
+	public static void ShortDragOn(string start)
+	{
+		Vector2 p = Centre(Line(start));
+		GameHost.Execute(FormattableString.Invariant($"drag {p.x} {p.y} {p.x + 10} {p.y}"));
+		GameHost.Execute("run 0.2");
+	}
+
 	/// <summary>Runs 0.1 s at a time until DONE holds, for at most SECONDS; fails if it does not.</summary>
 	public static void RunUntil(Func<bool> done, float seconds)
 	{

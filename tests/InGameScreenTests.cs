@@ -389,8 +389,7 @@ public class InGameScreenTests
 		Tap("button pause @");
 		Tap("button \"Achievements\"");
 		Play.Do("drag 400 500 400 200", "run 1", "drag 400 500 400 200", "run 1", "drag 400 500 400 200", "run 1");
-		Vector2 row = Play.Centre(Play.Line("button \"\" [Achievements_ResetRow]"));
-		Play.Do("drag " + row.x + " " + row.y + " " + (row.x + 10) + " " + row.y, "run 0.2");   // a short drag on the row is no tap
+		Play.ShortDragOn("button \"\" [Achievements_ResetRow]");   // a short drag on the row is no tap
 		Assert.DoesNotContain("button \"Reset\"", Play.Show());
 		Tap("button \"\" [Achievements_ResetRow]");
 		Tap("button \"Reset\"");

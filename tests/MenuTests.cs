@@ -158,8 +158,7 @@ public class MenuTests
 			Drag(400, 500, 250);
 		}
 		Assert.Equal(Managers.Data.Achievements.achievementsList.Count, seen.Count);
-		Vector2 row = Play.Centre(Play.Line("label \"Reset progress"));
-		Play.Do("drag " + row.x + " " + row.y + " " + (row.x + 10) + " " + row.y, "run 0.2");   // a short drag released on the row is no tap
+		Play.ShortDragOn("label \"Reset progress");   // a short drag released on the row is no tap
 		Assert.False(Shows("button \"Cancel\""));
 
 		Tap("label \"Reset progress");
@@ -325,8 +324,7 @@ public class MenuTests
 		Tap("button \"Cancel\"");
 		Assert.Equal(20, Managers.Settings.LoadBankStatus_Gold());
 		Managers.Settings.SaveBankStatus_Pearls(1);
-		Vector2 row = Play.Centre(Play.Line("label \"Magnet\""));
-		Drag((int)row.x, (int)row.y, (int)row.y + 10);     // a short drag released on the row buys nothing
+		Play.ShortDragOn("label \"Magnet\"");   // a short drag released on the row buys nothing
 		Assert.Equal(20, Managers.Settings.LoadBankStatus_Gold());
 		Tap("label \"Magnet\"");                       // exactly enough
 		Assert.Equal(0, Managers.Settings.LoadBankStatus_Gold());
