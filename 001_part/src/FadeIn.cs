@@ -37,10 +37,10 @@ public class FadeIn : MonoBehaviour
 			{
 				// Alpha falls from 0.9 to 0 over fadeTime/1.6 after the delay; with fadeTime 0.8
 				// that is 0.5 seconds.
-				var waitAlpha = Mathf.Lerp(0.9f, 0, ((Time.time-StartTime)-delayTime)/ fadeTime*1.6f);
-				var nextColorOfDelayFlag = GUI.color;				
-				nextColorOfDelayFlag.a = waitAlpha;
-				GUI.color = nextColorOfDelayFlag;
+				var alpha = Mathf.Lerp(0.9f, 0, ((Time.time-StartTime)-delayTime)/ fadeTime*1.6f);
+				var nextColor = GUI.color;				
+				nextColor.a = alpha;
+				GUI.color = nextColor;
 
 			}
 		} else
