@@ -97,7 +97,7 @@ public class AdvancedMovement : MonoBehaviour
 		_myTransform = transform;
 		lastEuler = _myTransform.eulerAngles;
 		
-		_controller = GetComponent<CharacterController>() as CharacterController;
+		_controller = GetComponent<CharacterController>();
 		_state = State.Init;
 	}
 	
@@ -138,7 +138,7 @@ public class AdvancedMovement : MonoBehaviour
 	{
 		_moveDirection = Vector3.zero;
 		
-        if (animation != (Animation)null) animation.wrapMode = WrapMode.Loop;
+        if (animation != null) animation.wrapMode = WrapMode.Loop;
 		
 		_turn = 0;
         _forward = 0;

@@ -53,7 +53,7 @@ public class GoalScreen : GenericScreen
 	
 	private void Init(Boolean runAnimationsFlag)
 	{
-		rTitle0 = new Rect((0.0f), (0.0f), (float)Screen.width, (Screen.height * 0.125f));
+		rTitle0 = new Rect((0.0f), (0.0f), Screen.width, (Screen.height * 0.125f));
 		modalWindowRect = new Rect (Screen.width * 0.125f, Screen.height * 0.125f, Screen.width * 0.75f, Screen.height * 0.85f);
 		rItemDescription = new Rect (0.0f, modalWindowRect.height * 0.24f, modalWindowRect.width, modalWindowRect.height * 0.05f);
 		

@@ -625,7 +625,7 @@ public class PlayerAbilitiesManager : MonoBehaviour {
     //Stock Items
     private void DrawStockItem(float x0, float y0, float size, ShopItem item)
     {
-        switch((ShopItem.ShopItemTypes)item.type)
+        switch(item.type)
         {
             case ShopItem.ShopItemTypes.Boost:
                 DrawBoostStockItem(x0, y0, size, item);

@@ -144,7 +144,7 @@ public class SettingsScreen : GenericScreen
 
         settingsLabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("settings_window_title"), 0f, 0f, 0.4f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         // The title is offset down by its own height and nudged left by 4% of the screen width.
-        settingsLabelText.pixelsFromTop((int)(0 + (int)(settingsLabelText.height )), -(int)(Screen.width * 0.04f));
+        settingsLabelText.pixelsFromTop(0 + (int)(settingsLabelText.height ), -(int)(Screen.width * 0.04f));
 
         // Every row value has 0.4 taken off before use, so the audio row ends at 4.3 row steps;
         // controls ending at 0.6 and nav at 0.1 keep the lowest rows just above the bottom edge.

@@ -164,7 +164,7 @@ public class ShopAdvertisementScreen : GenericScreen
 		playButton.pixelsFromBottomRight(20, 20);
 		playButton.onTouchUp += HandlePlayButton_onTouchUp;
 
-		playText = uiTextS.addTextInstance(Managers.LocalizationText.Get("play_label"), 0f, 0f, 0.20f * (float) Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		playText = uiTextS.addTextInstance(Managers.LocalizationText.Get("play_label"), 0f, 0f, 0.20f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		// The label sits one button height plus 20 px above the button and is centred horizontally
 		// on it.
 		playText.pixelsFromBottomRight(20 + (int) playButton.height + 20, 20 + (int) (playButton.width * 0.5f - playText.width * 0.5f));
@@ -177,13 +177,13 @@ public class ShopAdvertisementScreen : GenericScreen
 		shopButton.pixelsFromCenter( -(int) (Screen.height * 0.5f - shopButton.height * 0.5f - 10f), (int) (Screen.width * 0.5f - shopButton.width * 0.5f - 10f));
 		shopButton.onTouchUp += HandleShopButtononTouchUp;
 
-		shopButtonText = uiTextS.addTextInstance(Managers.LocalizationText.Get("shop_title_label"), 0f, 0f, 0.20f * (float) Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		shopButtonText = uiTextS.addTextInstance(Managers.LocalizationText.Get("shop_title_label"), 0f, 0f, 0.20f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		shopButtonText.pixelsFromTopRight(20 + (int) shopButton.height + 20, 20 + (int) (shopButton.width * 0.5f - shopButtonText.width * 0.5f));
 
 		StartCoroutine (AnimateShopButton ());
 
 		// Window title
-		windowTitleLabelText = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_title_boosts"), 0f, 0f, 0.364f * (float) Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		windowTitleLabelText = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_title_boosts"), 0f, 0f, 0.364f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		windowTitleLabelText.pixelsFromTop(0 + (int) windowTitleLabelText.height, -(int) (Screen.width * 0.04f));
 
 		// Window sprite
@@ -201,7 +201,7 @@ public class ShopAdvertisementScreen : GenericScreen
 		bgWindowAnim.autoreverse = true;
 
 		// Content
-		windowMsgLabelText = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_message"), 0f, 0f, 0.1364f * (float) Managers.Screen.scaleToResolution, 0, Color.grey, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		windowMsgLabelText = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_message"), 0f, 0f, 0.1364f * Managers.Screen.scaleToResolution, 0, Color.grey, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		windowMsgLabelText.pixelsFromBottom((int) (Screen.height * 0.34f), -(int) (Screen.width * 0.04f));
 
 		// Centres for the three boost buttons as fractions of the screen width; the offsets below
@@ -219,7 +219,7 @@ public class ShopAdvertisementScreen : GenericScreen
 		boostItemBtn1.pixelsFromBottom((int) (Screen.height * 0.45f), -(int) ((Screen.width * 0.5f - posXBtn1)));
 		boostItemBtn1.onTouchUp += HandleShopButtononTouchUp;
 
-		boostItemBtn1Text = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_speed_ability"), 0f, 0f, 0.12f * (float) Managers.Screen.scaleToResolution, 0, Color.grey, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		boostItemBtn1Text = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_speed_ability"), 0f, 0f, 0.12f * Managers.Screen.scaleToResolution, 0, Color.grey, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		// Each caption is raised by its button's height so it sits directly above that button.
 		boostItemBtn1Text.pixelsFromBottom((int) (Screen.height * 0.45f) + (int) boostItemBtn1.height, -(int) ((Screen.width * 0.5f - posXBtn1)));
 
@@ -230,7 +230,7 @@ public class ShopAdvertisementScreen : GenericScreen
 		boostItemBtn2.pixelsFromBottom((int) (Screen.height * 0.45f), -(int) ((Screen.width * 0.5f - posXBtn2)));
 		boostItemBtn2.onTouchUp += HandleShopButtononTouchUp;
 
-		boostItemBtn2Text = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_shield_ability"), 0f, 0f, 0.12f * (float) Managers.Screen.scaleToResolution, 0, Color.grey, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		boostItemBtn2Text = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_shield_ability"), 0f, 0f, 0.12f * Managers.Screen.scaleToResolution, 0, Color.grey, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		boostItemBtn2Text.pixelsFromBottom((int) (Screen.height * 0.45f) + (int) boostItemBtn2.height, -(int) ((Screen.width * 0.5f - posXBtn2)));
 
 		// Magnet
@@ -240,7 +240,7 @@ public class ShopAdvertisementScreen : GenericScreen
 		boostItemBtn3.pixelsFromBottom((int) (Screen.height * 0.45f), (int) ((posXBtn3 - Screen.width * 0.5f)));
 		boostItemBtn3.onTouchUp += HandleShopButtononTouchUp;
 
-		boostItemBtn3Text = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_magnet_ability"), 0f, 0f, 0.12f * (float) Managers.Screen.scaleToResolution, 0, Color.grey, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+		boostItemBtn3Text = uiTextS.addTextInstance(Managers.LocalizationText.Get("promotions_window_magnet_ability"), 0f, 0f, 0.12f * Managers.Screen.scaleToResolution, 0, Color.grey, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		boostItemBtn3Text.pixelsFromBottom((int) (Screen.height * 0.45f) + (int) boostItemBtn3.height, (int) ((posXBtn3 - Screen.width * 0.5f)));
 	}
 

@@ -428,7 +428,7 @@ public class ShopScreen : GenericScreen
 		scrollWindowRect = new Rect(listLeft + listMargin.x, topNavCardHeight, viewSize.x, viewSize.y);
 		// The content height is the row count times the row height, so five 100 px rows give 500
 		// px of scrollable content. With zero rows the view has nothing to scroll.
-		Rect scrollFieldRect = new Rect(0f, 0f, rowSize.x, (float)numRows*rowSize.y);
+		Rect scrollFieldRect = new Rect(0f, 0f, rowSize.x, numRows*rowSize.y);
 
 		// The returned position is written back so that clamping by the scroll view and the touch
 		// offsets from DoTouchScroll both stay in one field.

@@ -144,7 +144,7 @@ public class TutorialScreen : MonoBehaviour
 						"tutorial animation - release.png"
 						
                     });
-		animatedSprite.pixelsFromRight ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		animatedSprite.pixelsFromRight (Screen.height * 0, Screen.width * 0);
 		animatedSprite.scale = new Vector3(1.2f, 1.2f, 1.2f) * Managers.Screen.scaleToResolution;
 		anim.loopReverse = false;
 		// The animation plays without timescale because time is stopped; Update moves it forward
@@ -182,7 +182,7 @@ public class TutorialScreen : MonoBehaviour
 						"tutorial animation - release.png"
 						
                     });
-		animatedSprite.pixelsFromRight ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		animatedSprite.pixelsFromRight (Screen.height * 0, Screen.width * 0);
 		animatedSprite.scale = new Vector3(1.2f, 1.2f, 1.2f) * Managers.Screen.scaleToResolution;
 		anim.loopReverse = false;
 		animatedSprite.playSpriteAnimationWithoutTimescale ("anim", -1);
@@ -235,7 +235,7 @@ public class TutorialScreen : MonoBehaviour
 						"tutorial animation - release.png"
 						
                     });
-		animatedSprite.pixelsFromRight ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		animatedSprite.pixelsFromRight (Screen.height * 0, Screen.width * 0);
 		animatedSprite.scale = new Vector3(1.2f, 1.2f, 1.2f) * Managers.Screen.scaleToResolution;
 		anim.loopReverse = false;
 		animatedSprite.playSpriteAnimationWithoutTimescale ("anim", -1);
@@ -250,7 +250,7 @@ public class TutorialScreen : MonoBehaviour
 		// latest screen's sprite is tracked.
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("coin.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1);
 	}
 	
@@ -261,7 +261,7 @@ public class TutorialScreen : MonoBehaviour
 
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("goal.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
 	
@@ -272,7 +272,7 @@ public class TutorialScreen : MonoBehaviour
 
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("mine.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));	
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);	
 	}
 	
 	
@@ -282,7 +282,7 @@ public class TutorialScreen : MonoBehaviour
 
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("warning_red.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
 	
@@ -293,7 +293,7 @@ public class TutorialScreen : MonoBehaviour
 
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("checkpoint.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
 	
@@ -304,7 +304,7 @@ public class TutorialScreen : MonoBehaviour
 
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("checkpoint2.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
 	
@@ -315,7 +315,7 @@ public class TutorialScreen : MonoBehaviour
 
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("magnet.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
 	
@@ -325,7 +325,7 @@ public class TutorialScreen : MonoBehaviour
 
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("shield.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
 	
@@ -341,7 +341,7 @@ public class TutorialScreen : MonoBehaviour
 		DisplayTextMsg (Managers.LocalizationText.Get("tutorial_msg14_1"), Managers.LocalizationText.Get("tutorial_msg14_2"), TutorialMsgType.AllCentered);
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("booster.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
 	
@@ -350,7 +350,7 @@ public class TutorialScreen : MonoBehaviour
 		DisplayTextMsg (Managers.LocalizationText.Get("tutorial_msg15_1"), Managers.LocalizationText.Get("tutorial_msg15_2"), TutorialMsgType.AllCentered);
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("health_item.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
@@ -360,7 +360,7 @@ public class TutorialScreen : MonoBehaviour
 		DisplayTextMsg (Managers.LocalizationText.Get("tutorial_msg16_1"), Managers.LocalizationText.Get("tutorial_msg16_2"), TutorialMsgType.AllCentered);
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("multiplier.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
 	
@@ -369,7 +369,7 @@ public class TutorialScreen : MonoBehaviour
 		DisplayTextMsg (Managers.LocalizationText.Get("tutorial_msg17_1"), Managers.LocalizationText.Get("tutorial_msg17_2"), TutorialMsgType.AllCentered);
 		used_sprites = new UISprite[1];
 		used_sprites[0] = Managers.Screen.tutorialToolkit.addSprite ("randomizer.png", 0, 0, 1);
-		used_sprites[0].pixelsFromCenter ((int)(Screen.height * 0), (int)(Screen.width * 0));
+		used_sprites[0].pixelsFromCenter (Screen.height * 0, Screen.width * 0);
 		used_sprites[0].scale = new Vector3(1, 1, 1) * Managers.Screen.scaleToResolution;
 	}
 

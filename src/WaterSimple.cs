@@ -25,7 +25,7 @@ public class WaterSimple : MonoBehaviour
         );
         mat.SetVector("_WaveOffset", offset4);
  
-        Vector3 waveScale4 = (Vector4)new Vector4(1, 1, 1, 1);
+        Vector3 waveScale4 = new Vector4(1, 1, 1, 1);
         Matrix4x4 waveMatrix = Matrix4x4.TRS(new Vector3(offset4.x, offset4.y, 0), Quaternion.identity, waveScale4);
         mat.SetMatrix("_WaveMatrix", waveMatrix);
  
