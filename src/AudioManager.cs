@@ -566,7 +566,7 @@ public class AudioManager : MonoBehaviour {
 		PlaySFX(SFX_TYPE.coin_item_pickup);
 	}
 	
-	public void PlayCheckpointSound(int a){
+	public void PlayCheckpointSound(int checkpoint_bonusPoints){
 		PlaySFX(SFX_TYPE.checkpoint);
 	}
 	
@@ -775,7 +775,7 @@ public class AudioManager : MonoBehaviour {
 		PlayMusicAtCurrentPath(oldChannel);
 	}
 	
-	public void PlayMusicAtCurrentPath(int firstTrack){
+	public void PlayMusicAtCurrentPath(int oldChannel){
 		
 		if(currentSongName == string.Empty){
 			return;
@@ -792,10 +792,10 @@ public class AudioManager : MonoBehaviour {
 		
 		// With a previous channel, the new one starts muted and rises to 1 over 2 seconds while
 		// the old one falls to 0. Crossfade then stops the old one once it is silent.
-		if (firstTrack >= 0) {
+		if (oldChannel >= 0) {
 			SetVolume(musicChan, 0f);
 			SetVolume(musicChan, 1f, 2f);
-			SetVolume(firstTrack, 0f, 2f);
+			SetVolume(oldChannel, 0f, 2f);
 		}
 		else 
 			SetVolume(musicChan, 1f);
