@@ -246,19 +246,19 @@ public class ShopScreen : GenericScreen
 		// The area below the top bar is split into four equal slots. For example, a 1000 px high
 		// window that is 850 px wide has a 170 px bar, which gives (1000 - 170) / 4 = 207.5 px per
 		// slot.
-		float bottomPadding = (h - topNavCardHeight) / 4; // 4 btns
+		float slotHeight = (h - topNavCardHeight) / 4; // 4 btns
 		
 		// The store tabs start half a slot below the bar and sit at 0.5, 1.5 and 2.5 slots. The
 		// currency tabs use touchAreaY0 and touchAreaY2 instead, at 1 and 2 slots.
-		float bottomPaddingTextOffset_offsetRowEight = topNavCardHeight + bottomPadding * 0.5f;
+		float touchAreaY1 = topNavCardHeight + slotHeight * 0.5f;
 		
-		float touchAreaY0 = topNavCardHeight + bottomPadding * 1;
+		float touchAreaY0 = topNavCardHeight + slotHeight * 1;
 		
-		float touchAreaY2 = touchAreaY0 + bottomPadding;
+		float touchAreaY2 = touchAreaY0 + slotHeight;
         
-		float bottomPaddingTextOffset_offsetRowTwo = bottomPaddingTextOffset_offsetRowEight + bottomPadding;
+		float touchAreaY3 = touchAreaY1 + slotHeight;
 		
-		float touchAreaY4 = bottomPaddingTextOffset_offsetRowTwo + bottomPadding;
+		float touchAreaY4 = touchAreaY3 + slotHeight;
 		
         float w = windowRect.width;
 		
@@ -311,7 +311,7 @@ public class ShopScreen : GenericScreen
 		GUI.Label(new Rect(bankIndicatorPosX, bankIndicatorRow2Y, bankIndicatorLabelWidth, bankIndicatorCellHeight), string.Empty + pearlAmount, "Shopping_BankStatus_Outline");
 		GUI.Label(new Rect(bankIndicatorPosX, bankIndicatorRow2Y, bankIndicatorLabelWidth, bankIndicatorCellHeight), string.Empty + pearlAmount, "Shopping_BankStatus");
 		
-		float unitHeight = bottomPadding;
+		float unitHeight = slotHeight;
 		float iconOffset = unitHeight * 0.49f;
 		
 		string style0 = "Shopping_CatTitleLabel";
@@ -344,7 +344,7 @@ public class ShopScreen : GenericScreen
 		// these groups.
 		if( (int)currentPage < 3 )
 		{
-			if( GUI.Button( new Rect( touchAreaX0, bottomPaddingTextOffset_offsetRowEight, touchAreaX1, unitHeight ), string.Empty, style0 ) )
+			if( GUI.Button( new Rect( touchAreaX0, touchAreaY1, touchAreaX1, unitHeight ), string.Empty, style0 ) )
 			{
 				// Tab clicks are ignored while the out-of-funds dialog is open.
 				if( showModalDialog == false )
@@ -354,11 +354,11 @@ public class ShopScreen : GenericScreen
 					scrollPosition = Vector2.zero;
 				}
 			}
-			GUI.Label(new Rect( touchAreaX0 + touchAreaX1 - iconOffset - unit_width * 0.1f, bottomPaddingTextOffset_offsetRowEight + unit_width * 0.05f, iconOffset, iconOffset), string.Empty, "Shopping_ConsumablesIcon" );
-			GUI.Label(new Rect( touchAreaX0, bottomPaddingTextOffset_offsetRowEight, touchAreaX1, unitHeight ), Managers.LocalizationText.Get("shopping_consumables_label"), "Shopping_CatTitleLabel_Bg" );
-			GUI.Label(new Rect( touchAreaX0, bottomPaddingTextOffset_offsetRowEight, touchAreaX1, unitHeight ), Managers.LocalizationText.Get("shopping_consumables_label"), "Shopping_CatTitleLabel_Front" );
+			GUI.Label(new Rect( touchAreaX0 + touchAreaX1 - iconOffset - unit_width * 0.1f, touchAreaY1 + unit_width * 0.05f, iconOffset, iconOffset), string.Empty, "Shopping_ConsumablesIcon" );
+			GUI.Label(new Rect( touchAreaX0, touchAreaY1, touchAreaX1, unitHeight ), Managers.LocalizationText.Get("shopping_consumables_label"), "Shopping_CatTitleLabel_Bg" );
+			GUI.Label(new Rect( touchAreaX0, touchAreaY1, touchAreaX1, unitHeight ), Managers.LocalizationText.Get("shopping_consumables_label"), "Shopping_CatTitleLabel_Front" );
 			
-			if( GUI.Button( new Rect( touchAreaX0, bottomPaddingTextOffset_offsetRowTwo, touchAreaX1, unitHeight ), string.Empty, style1 ) )
+			if( GUI.Button( new Rect( touchAreaX0, touchAreaY3, touchAreaX1, unitHeight ), string.Empty, style1 ) )
 			{
 				if( showModalDialog == false )
 				{
@@ -367,9 +367,9 @@ public class ShopScreen : GenericScreen
 					scrollPosition = Vector2.zero;
 				}
 			}
-			GUI.Label(new Rect( touchAreaX0 + touchAreaX1 - iconOffset - unit_width * 0.1f, bottomPaddingTextOffset_offsetRowTwo + unit_width * 0.05f, iconOffset, iconOffset), string.Empty, "Shopping_UpgradesIcon" );
-			GUI.Label(new Rect( touchAreaX0, bottomPaddingTextOffset_offsetRowTwo, touchAreaX1, unitHeight ), Managers.LocalizationText.Get("shopping_upgrades_label"), "Shopping_CatTitleLabel_Bg" );
-			GUI.Label(new Rect( touchAreaX0, bottomPaddingTextOffset_offsetRowTwo, touchAreaX1, unitHeight ), Managers.LocalizationText.Get("shopping_upgrades_label"), "Shopping_CatTitleLabel_Front" );
+			GUI.Label(new Rect( touchAreaX0 + touchAreaX1 - iconOffset - unit_width * 0.1f, touchAreaY3 + unit_width * 0.05f, iconOffset, iconOffset), string.Empty, "Shopping_UpgradesIcon" );
+			GUI.Label(new Rect( touchAreaX0, touchAreaY3, touchAreaX1, unitHeight ), Managers.LocalizationText.Get("shopping_upgrades_label"), "Shopping_CatTitleLabel_Bg" );
+			GUI.Label(new Rect( touchAreaX0, touchAreaY3, touchAreaX1, unitHeight ), Managers.LocalizationText.Get("shopping_upgrades_label"), "Shopping_CatTitleLabel_Front" );
 			
 			if( GUI.Button( new Rect( touchAreaX0, touchAreaY4, touchAreaX1, unitHeight ), string.Empty, style2 ) )
 			{
@@ -476,8 +476,8 @@ public class ShopScreen : GenericScreen
 				GUI.DrawTexture( imgRect, tex );
 				
 				// item name
-				Rect labelZRect = new Rect( imgRect.x + imgRect.width + imgXOffset, rowFormatStreamRect.y + rowFormatStreamRect.height * 0.13f, rowFormatStreamRect.width * 0.5f, rowFormatStreamRect.height * 0.25f );
-				GUI.Label( labelZRect, name, "Shopping_ItemName" );
+				Rect nameRect = new Rect( imgRect.x + imgRect.width + imgXOffset, rowFormatStreamRect.y + rowFormatStreamRect.height * 0.13f, rowFormatStreamRect.width * 0.5f, rowFormatStreamRect.height * 0.25f );
+				GUI.Label( nameRect, name, "Shopping_ItemName" );
 				
 				// item costs
 				float textContentOffsetAmount = imgRect.x + imgRect.width + imgXOffset;
@@ -506,8 +506,8 @@ public class ShopScreen : GenericScreen
 				}
 
 				// item description
-				Rect labelZAboveRect = new Rect( imgRect.x + imgRect.width + imgXOffset, rowFormatStreamRect.y + rowFormatStreamRect.height * (0.65f), rowFormatStreamRect.width * 0.6f, rowFormatStreamRect.height * 0.25f );
-				GUI.Label( labelZAboveRect, description, "Shopping_ItemDescription" );
+				Rect descriptionRect = new Rect( imgRect.x + imgRect.width + imgXOffset, rowFormatStreamRect.y + rowFormatStreamRect.height * (0.65f), rowFormatStreamRect.width * 0.6f, rowFormatStreamRect.height * 0.25f );
+				GUI.Label( descriptionRect, description, "Shopping_ItemDescription" );
 				
 				// diagonal ribbon
 				float ribbonHeight = rowFormatStreamRect.height * 0.6f;
