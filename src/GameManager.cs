@@ -173,11 +173,11 @@ public class GameManager : MonoBehaviour {
 			
 			// Terrain prefab types resolve inside the current world's folder; any other type,
 			// spawn point included, loads from the shared SerializedPrefabs root.
-			foreach (SpawnType obj in level.ObjectsToSpawn) {
+			foreach (SpawnType spawn in level.ObjectsToSpawn) {
 			
 				string levelWorld = string.Empty;
 				
-				switch (obj.PrefabType.ToString()) {
+				switch (spawn.PrefabType.ToString()) {
 				case "SeaFloor":
 					levelWorld = "World" + world + "/";
 					break;
@@ -205,11 +205,11 @@ public class GameManager : MonoBehaviour {
 				
 				
 				
-				string prefab_str = "Levels_Serialized/SerializedPrefabs/" + levelWorld + obj.PrefabType.ToString ();
+				string prefab_str = "Levels_Serialized/SerializedPrefabs/" + levelWorld + spawn.PrefabType.ToString ();
 				
 				UnityEngine.Object prefab = Resources.Load(prefab_str);
-				Vector3 pos = obj.GetVector3();
-				Quaternion rot = obj.GetQuaternion();
+				Vector3 pos = spawn.GetVector3();
+				Quaternion rot = spawn.GetQuaternion();
 				
 				GameObject go = Instantiate(prefab, pos, rot) as GameObject;
 				go.transform.parent = levelContainerTransform;
@@ -535,14 +535,14 @@ public class GameManager : MonoBehaviour {
 		//es el punto inicial de la salida del agua. Como se puede volver a klamar antes
 		//de que vuelva a cruzar la linea del agua, o volver a saltar, quiero que la primera vez
 		//se quede el que se puso primero.
-		bool jump = PlayerMovement.IsAboveWaterLevel ();
+		bool aboveWater = PlayerMovement.IsAboveWaterLevel ();
 		
 		//se evalua inmadiatamente, ya que se debe hacer antes, de que se 
 		//setee el punto inicial del salto.
 		if (jumpOutOfWaterMaxDistanceCovered < 0)
 			jumpOutOfWaterMaxDistanceCovered = 0;
 		
-		if (jump) {
+		if (aboveWater) {
 			//significa que esta subiendo sobre el agua.
 			JumpOutOfWater_SetEndPoint(point);
 			
