@@ -60,35 +60,35 @@ public class AchievementsManager
             element_id = int.Parse(id);
 
             // convert string to enum
-            string temp_str;
+            string type_str;
             Achievement.Types _type = Achievement.Types.None;
             // An absent or empty type, amount or skill falls back to None, 0 or None. Non-numeric
             // text throws.
-            if (raw_items[i].TryGetValue("type", out temp_str))
+            if (raw_items[i].TryGetValue("type", out type_str))
             {
-                if(temp_str != null && temp_str != string.Empty){
+                if(type_str != null && type_str != string.Empty){
                     // The cast doesn't check the range. Unknown numbers, NoDamage and
                     // UpgradeMaxOut all reach the default case below and never unlock.
-                    _type = (Achievement.Types) int.Parse(temp_str);
+                    _type = (Achievement.Types) int.Parse(type_str);
                 }
             }
 
-            string temp_str_0;
+            string required_amount_str;
             int _required_amount = 0;
-            if (raw_items[i].TryGetValue("required_amount", out temp_str_0))
+            if (raw_items[i].TryGetValue("required_amount", out required_amount_str))
             {
-                if (temp_str_0 != null && temp_str_0 != string.Empty){
-                    _required_amount = int.Parse(temp_str_0);
+                if (required_amount_str != null && required_amount_str != string.Empty){
+                    _required_amount = int.Parse(required_amount_str);
                 }
             }
             
-            string temp_str_1;
+            string required_skill_str;
             PlayerAbility.Abilities _required_skill = PlayerAbility.Abilities.None;
-            if (raw_items[i].TryGetValue("required_skill", out temp_str_1))
+            if (raw_items[i].TryGetValue("required_skill", out required_skill_str))
             {
-                if (temp_str_1 != null && temp_str_1 != string.Empty)
+                if (required_skill_str != null && required_skill_str != string.Empty)
                 {
-                    _required_skill = (PlayerAbility.Abilities) int.Parse(temp_str_1);
+                    _required_skill = (PlayerAbility.Abilities) int.Parse(required_skill_str);
                 }
             }
               
@@ -171,9 +171,9 @@ public class AchievementsManager
 		}
 	}
 
-    private bool CheckNewAchievementConditions(int id)
+    private bool CheckNewAchievementConditions(int index)
 	{
-        Achievement item = achievementsList[id];
+        Achievement item = achievementsList[index];
 		bool meetCondition = false;
 		
 		switch (item.type)
