@@ -182,10 +182,10 @@ public class AdvancedMovement : MonoBehaviour
 		Destroy(test_euler.gameObject);
 		
         //z rotation
-        Vector3 CurrentRotation4 = _myTransform.rotation.eulerAngles;
-        CurrentRotation4.z = 0;
+        Vector3 currentRotation = _myTransform.rotation.eulerAngles;
+        currentRotation.z = 0;
         // Roll is cleared each frame so turns and gravity never tilt the swimmer sideways.
-        _myTransform.rotation = Quaternion.Euler(CurrentRotation4);
+        _myTransform.rotation = Quaternion.Euler(currentRotation);
 		
 		
 		// After surfacing, post_airTime counts up to 2 seconds below the water, then resets to 0.

@@ -49,9 +49,9 @@ public class ControlsManager : MonoBehaviour
 		return control_inverted;
 	}
 	
-	public void SetInvert(bool flag)
+	public void SetInvert(bool inverted)
 	{
-		control_inverted = flag;
+		control_inverted = inverted;
 	}
 	
 	// Use this for initialization
