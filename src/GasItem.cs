@@ -14,8 +14,7 @@ public class GasItem : MonoBehaviour
 
     void Start () 
     {
-        Transform t = _transform.FindChild("Bubbles3");
-        t.GetComponent<ParticleEmitter>().emit = true;
+        _transform.FindChild("Bubbles3").GetComponent<ParticleEmitter>().emit = true;
     }
 	
 }

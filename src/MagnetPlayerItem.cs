@@ -24,8 +24,7 @@ public class MagnetPlayerItem : MonoBehaviour
 
         foreach(GameObject g in coins)
         {
-           CoinItem ci = g.GetComponent<CoinItem>();
-           coins_scripts.Add(ci); 
+           coins_scripts.Add(g.GetComponent<CoinItem>()); 
         }
 	}
 

@@ -121,8 +121,6 @@ public class Underwater : MonoBehaviour
         }
 
         distToWater *= 100;
-        var newFog = 0.0046f + (.0000005f * (distToWater*distToWater));
-
-        return newFog;
+        return 0.0046f + (.0000005f * (distToWater*distToWater));
     }
 }
