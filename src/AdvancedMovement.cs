@@ -140,9 +140,9 @@ public class AdvancedMovement : MonoBehaviour
 		
         if (animation != null) animation.wrapMode = WrapMode.Loop;
 		
-		_turn = 0;
-        _forward = 0;
-        _strafe = 0;
+		_turn = Turn.none;
+        _forward = Forward.none;
+        _strafe = Turn.none;
         _run = true;
         _jump = false;
 		_isSwimming = true;

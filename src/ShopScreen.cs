@@ -342,7 +342,7 @@ public class ShopScreen : GenericScreen
 		// Pages 0 to 2 (Consumables, Upgrades, Unlocks) show three category tabs, and pages 3 and
 		// up show the currency tabs (Gold, FreeCoins). Reordering the enum moves pages between
 		// these groups.
-		if( (int)currentPage < 3 )
+		if( (int)currentPage < (int)ShoppingPage.Gold )
 		{
 			if( GUI.Button( new Rect( touchAreaX0, touchAreaY1, touchAreaX1, unitHeight ), string.Empty, style0 ) )
 			{
