@@ -285,10 +285,10 @@ public class InGameAchievementsScreen : GenericScreen
             
                 // The flag read here is the achievement's "locked" field; when it is true the row
                 // draws the locked art and the reward block.
-                bool achievement_unlocked = Managers.Data.Achievements.achievementsList[loop].locked;
+                bool achievement_locked = Managers.Data.Achievements.achievementsList[loop].locked;
 
                 // Each element of the scroll list have a background texture
-                if (achievement_unlocked)
+                if (achievement_locked)
                 {
                     GUI.Label(currentScrollRect, string.Empty, "Achievements_ItemRow");
 
@@ -349,7 +349,7 @@ public class InGameAchievementsScreen : GenericScreen
                 #endregion
 
                 // Reward info is shown only for the locked achievements
-                if (!achievement_unlocked)
+                if (!achievement_locked)
                 {   
                     // No reward info
                 }
