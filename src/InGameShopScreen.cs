@@ -642,8 +642,8 @@ public class InGameShopScreen : GenericScreen {
 
                         } else if (shop_item_highlight == 1) {
 
-                            Texture2D number = Resources.Load("UI/ribbons/Text/text_unavailable") as Texture2D;
-                            GUI.DrawTexture(highlightPos, number);
+                            Texture2D hlText = Resources.Load("UI/ribbons/Text/text_unavailable") as Texture2D;
+                            GUI.DrawTexture(highlightPos, hlText);
                         }
                     }
 
