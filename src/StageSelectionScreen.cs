@@ -16,8 +16,8 @@ public class StageSelectionScreen : GenericScreen
 		private int _worldIndex = 0;
 		private int _stageIndex = 0;
 		
-		private int _maxStageIndex = 0;
-		private int _maxWorldIndex = 0;
+		private int _stageCount = 0;
+		private int _worldCount = 0;
 		
 		public GameObject rankPanel;
 		
@@ -323,10 +323,10 @@ public class StageSelectionScreen : GenericScreen
 				// The saved indexes are not range-checked here; a saved stage beyond the world's
 				// count makes GetStageData index out of range.
 				_worldIndex = Managers.Settings.LoadCurrentWorldIndex ();
-				_maxWorldIndex = Managers.Data.Stages.GetWorldCount ();
+				_worldCount = Managers.Data.Stages.GetWorldCount ();
 
 				_stageIndex = Managers.Settings.LoadCurrentStageIndex ();
-				_maxStageIndex = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
+				_stageCount = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
 			
 				GetStageData ();
 		}
@@ -438,17 +438,17 @@ public class StageSelectionScreen : GenericScreen
 		{
 				bool goToFirstLevel_flag = false;
 			
-				if (_worldIndex >= _maxWorldIndex) {
+				if (_worldIndex >= _worldCount) {
 						_worldIndex = 0;
 						goToFirstLevel_flag = true;
 				} else if (_worldIndex < 0) {
-						_worldIndex = _maxWorldIndex - 1; 
+						_worldIndex = _worldCount - 1; 
 						goToFirstLevel_flag = true;
 				}
 				
-				_maxStageIndex = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
-				if (_stageIndex >= _maxStageIndex) {
-						_stageIndex = _maxStageIndex - 1;
+				_stageCount = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
+				if (_stageIndex >= _stageCount) {
+						_stageIndex = _stageCount - 1;
 				}
 				
 				Managers.Settings.SaveCurrentStageIndex (_stageIndex);
@@ -462,27 +462,27 @@ public class StageSelectionScreen : GenericScreen
 		/// </summary>
 		private void ValidateIndex_StageChanged ()
 		{
-				_maxStageIndex = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
+				_stageCount = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
 				
-				if (_stageIndex >= _maxStageIndex) {
+				if (_stageIndex >= _stageCount) {
 						_stageIndex = 0;
 						_worldIndex++;
 						
-						if (_worldIndex >= _maxWorldIndex) {
+						if (_worldIndex >= _worldCount) {
 								_worldIndex = 0;	
 						}
 
-						_maxStageIndex = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
+						_stageCount = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
 				} else if (_stageIndex < 0) {
 						_worldIndex--;
 						
 						if (_worldIndex < 0) {
-								_worldIndex = _maxWorldIndex - 1;
+								_worldIndex = _worldCount - 1;
 						}
 						
-						_maxStageIndex = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
+						_stageCount = Managers.Data.Stages.GetWorldStageCount (_worldIndex);
 						// A world with zero stages leaves this at -1.
-						_stageIndex = _maxStageIndex - 1;
+						_stageIndex = _stageCount - 1;
 				}
 				
 				Managers.Settings.SaveCurrentStageIndex (_stageIndex);
