@@ -149,9 +149,9 @@ public class GameCamera : MonoBehaviour
 		float originalX = target.position.x + walkDistance*4;
 		float catching_failure = 0.5f; 
 
-        float catchUpSpeed = Mathf.Lerp(_myTransform.position.x, originalX, catching_failure * Time.deltaTime);
+        float catchUpX = Mathf.Lerp(_myTransform.position.x, originalX, catching_failure * Time.deltaTime);
 
-        _myTransform.position = new Vector3(catchUpSpeed, _myTransform.position.y, _myTransform.position.z);
+        _myTransform.position = new Vector3(catchUpX, _myTransform.position.y, _myTransform.position.z);
 	}
 	
     bool explosion_flag=false; 
