@@ -331,9 +331,8 @@ public class AchievementsScreen : GenericScreen {
                 float btn_y_pos     = window_height * 0.9f - btn_height;
             
                 Rect btn_rect       = new Rect(window_width * 0.7f - btn_width * 0.5f, btn_y_pos, btn_width, btn_height);
-                bool buy_pressed    = GUI.Button(btn_rect, Managers.LocalizationText.Get("achievements_confirm_btn_label1"), "ConfirmBtn"); 
 
-                if (buy_pressed)
+                if (GUI.Button(btn_rect, Managers.LocalizationText.Get("achievements_confirm_btn_label1"), "ConfirmBtn"))
                 {
                     Managers.Audio.PlayBtnAdvanceLevelSound();
                     // After clearing settings the list is scrolled back to the top; the dialog

@@ -230,11 +230,10 @@ public class CheckPoint : MonoBehaviour
         // 1.35 s at 20 Hz. It is not clamped and can go negative.
         float current_alpha = circles.GetChild(i).renderer.material.color.a - fade_speed;
      
-        Color new_clr = new Color (circles.GetChild(i).renderer.material.color.r
+        circles.GetChild(i).renderer.material.color = new Color (circles.GetChild(i).renderer.material.color.r
                                                                 ,circles.GetChild(i).renderer.material.color.g
                                                                 ,circles.GetChild(i).renderer.material.color.b
                                                                 ,current_alpha);
-        circles.GetChild(i).renderer.material.color =  new_clr; 
     }
 
     void OnTriggerEnter(Collider other)
