@@ -90,7 +90,7 @@ public class AboutCreditsScreen : GenericScreen {
 		if (panel == null) {
 			panel = transform.FindChild("PANEL_DEFAULT2").gameObject;
 		}
-		panel.SetActive (!false);
+		panel.SetActive (true);
 		
 		DrawWindow();
 		
