@@ -11,10 +11,10 @@ public class LevelData {
     //for use in the levelbuilding tool only
     public void AddNewPrefab(GameObject newObj, GameEnum.PrefabEnum prefabEnum)
     {
-        Vector3 newTransform = newObj.transform.position;
+        Vector3 newPosition = newObj.transform.position;
         Quaternion newRotation = newObj.transform.rotation;
 
-        ObjectsToSpawn.Add(new SpawnType(prefabEnum, newTransform, newRotation));
+        ObjectsToSpawn.Add(new SpawnType(prefabEnum, newPosition, newRotation));
     }
 }
 
