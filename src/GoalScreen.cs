@@ -411,11 +411,10 @@ public class GoalScreen : GenericScreen
 		float bankHeight = modalWindowRect.height * 0.25f;
 		float rowHeight = bankHeight * 0.35f;
 		float goldWidth = bankWidth * 0.60f;
-		float pearlWidth = goldWidth;
-		float gapWidth = bankWidth - pearlWidth;
+		float pearlWidth = bankWidth - goldWidth;
 		float bonusTextHeight = bankHeight * 0.2f;
 		float col3height = bankHeight * 0.05f;
-		float col2width = bankWidth * 0.05f;
+		float columnGap = bankWidth * 0.05f;
 		
 		// The bank is centred horizontally in the modal rectangle and placed a little more than
 		// halfway down it.
@@ -425,25 +424,25 @@ public class GoalScreen : GenericScreen
 		GUI.Label (new Rect (bankX, bankY, rowHeight, rowHeight), "", "Shopping_GoldIcon");
 		// The total text starts after the icon square plus half the column gap, so the number
 		// never overlaps the icon.
-		GUI.Label (new Rect (bankX + col2width * 0.5f + rowHeight, bankY, goldWidth - col2width * 0.5f - rowHeight, rowHeight), "" + Utils.IntToString(visibleTotalCoinScore), "GoalMenu_BankTotal");
+		GUI.Label (new Rect (bankX + columnGap * 0.5f + rowHeight, bankY, goldWidth - columnGap * 0.5f - rowHeight, rowHeight), "" + Utils.IntToString(visibleTotalCoinScore), "GoalMenu_BankTotal");
 
 		int levelScoreCoin = Managers.Game.GetScore_Coins ();
 		// The bonus line is drawn only for a positive pickup count and sits lower than the total,
 		// at 70 % of the row height.
 		if (levelScoreCoin > 0) {
-			GUI.Label (new Rect (bankX + col2width * 0.5f + rowHeight, bankY + (rowHeight * 0.7f), goldWidth - col2width * 0.5f - rowHeight, rowHeight), "+" + levelScoreCoin, "GoalMenu_BankBonus");
+			GUI.Label (new Rect (bankX + columnGap * 0.5f + rowHeight, bankY + (rowHeight * 0.7f), goldWidth - columnGap * 0.5f - rowHeight, rowHeight), "+" + levelScoreCoin, "GoalMenu_BankBonus");
 		}
 		
 		// The pearl column begins where the gold column ends; its width is what remains of the
 		// bank width.
-		float bankJx = bankX + goldWidth;
+		float pearlX = bankX + goldWidth;
 
-		GUI.Label (new Rect (bankJx, bankY, rowHeight, rowHeight), "", "Shopping_PearlIcon");
-		GUI.Label (new Rect (bankJx + (col2width * 0.5f) + rowHeight, bankY, gapWidth - col2width * 0.5f - rowHeight, rowHeight), "" + Utils.IntToString(visibleTotalPearlScore), "GoalMenu_BankTotal");
+		GUI.Label (new Rect (pearlX, bankY, rowHeight, rowHeight), "", "Shopping_PearlIcon");
+		GUI.Label (new Rect (pearlX + (columnGap * 0.5f) + rowHeight, bankY, pearlWidth - columnGap * 0.5f - rowHeight, rowHeight), "" + Utils.IntToString(visibleTotalPearlScore), "GoalMenu_BankTotal");
 		
 		int levelScorePearl = Managers.Game.GetScore_Pearls ();
 		if (levelScorePearl > 0) {
-			GUI.Label (new Rect (bankJx + (col2width * 0.5f) + rowHeight, bankY + (rowHeight * 0.7f), gapWidth - col2width * 0.5f - rowHeight, rowHeight), "+" + levelScorePearl, "GoalMenu_BankBonus");
+			GUI.Label (new Rect (pearlX + (columnGap * 0.5f) + rowHeight, bankY + (rowHeight * 0.7f), pearlWidth - columnGap * 0.5f - rowHeight, rowHeight), "+" + levelScorePearl, "GoalMenu_BankBonus");
 		}
 	}
 
