@@ -368,12 +368,12 @@ public class GoalScreen : GenericScreen
 	
 	public void DrawLevelScore()
 	{
-		float width3 = (float)modalWindowRect.width * 0.30f;
-		float height3 = (float)modalWindowRect.height * 0.30f;
+		float width3 = modalWindowRect.width * 0.30f;
+		float height3 = modalWindowRect.height * 0.30f;
 		float x = modalWindowRect.x + (modalWindowRect.width - width3) * 0.5f - 5.0f;
-		float y = modalWindowRect.y + ((float)modalWindowRect.height * 0.36f);
+		float y = modalWindowRect.y + (modalWindowRect.height * 0.36f);
 		float width = width3;
-		float height = (float)height3 * 0.03f;
+		float height = height3 * 0.03f;
 		
 		GUI.Label (new Rect (x, y, width, height), "" + Utils.IntToString(visibleLevelScore), "GoalScreen_ScoreLabel1");
 	}
@@ -419,7 +419,7 @@ public class GoalScreen : GenericScreen
 		// The bank is centred horizontally in the modal rectangle and placed a little more than
 		// halfway down it.
 		float bankX = modalWindowRect.x + (modalWindowRect.width - bankWidth) * 0.5f;
-		float bankY = modalWindowRect.y + ((float)modalWindowRect.height * 0.56f) + 0.03f * Screen.height;
+		float bankY = modalWindowRect.y + (modalWindowRect.height * 0.56f) + 0.03f * Screen.height;
 		
 		GUI.Label (new Rect (bankX, bankY, rowHeight, rowHeight), "", "Shopping_GoldIcon");
 		// The total text starts after the icon square plus half the column gap, so the number
