@@ -368,12 +368,11 @@ public class GoalScreen : GenericScreen
 	
 	public void DrawLevelScore()
 	{
-		float width3 = modalWindowRect.width * 0.30f;
-		float height3 = modalWindowRect.height * 0.30f;
-		float x = modalWindowRect.x + (modalWindowRect.width - width3) * 0.5f - 5.0f;
+		float width = modalWindowRect.width * 0.30f;
+		float boxHeight = modalWindowRect.height * 0.30f;
+		float x = modalWindowRect.x + (modalWindowRect.width - width) * 0.5f - 5.0f;
 		float y = modalWindowRect.y + (modalWindowRect.height * 0.36f);
-		float width = width3;
-		float height = height3 * 0.03f;
+		float height = boxHeight * 0.03f;
 		
 		GUI.Label (new Rect (x, y, width, height), "" + Utils.IntToString(visibleLevelScore), "GoalScreen_ScoreLabel1");
 	}
@@ -609,32 +608,32 @@ public class GoalScreen : GenericScreen
 		Rect modalWindowRect = new Rect (Screen.width * 0.125f, Screen.height * 0.125f, Screen.width * 0.75f, Screen.height * 0.85f);
 		float mbW = modalWindowRect.width * 0.5f;
 		float mbH = modalWindowRect.height * 0.2f;
-		float bw1 = (Screen.width) * 0.1f;
-		float bh1 = bw1 * 1f;
-		float bgap = bw1 * 0.7f;
+		float bw = (Screen.width) * 0.1f;
+		float bh = bw * 1f;
+		float bgap = bw * 0.7f;
 		// The first of three buttons sits 1.5 button widths plus one gap left of centre, which
 		// centres the row of three.
-		float bx4 = modalWindowRect.x + (modalWindowRect.width * 0.5f) - (1.5f * bw1 + bgap);
-		float by4 = modalWindowRect.y + (modalWindowRect.height * 0.79f);
+		float bx = modalWindowRect.x + (modalWindowRect.width * 0.5f) - (1.5f * bw + bgap);
+		float by = modalWindowRect.y + (modalWindowRect.height * 0.79f);
 		
 		// MENU SCREEN BTN -------------------------------------
-		if (GUI.Button (new Rect (bx4, by4, bw1, bh1), "", "InGameMenuBtn"))
+		if (GUI.Button (new Rect (bx, by, bw, bh), "", "InGameMenuBtn"))
 		{
 			Managers.Audio.PlayBtnSound ();
 			Managers.Screen.ExitGameScreen ();
 		}
 		
 		// RESTART LEVEL BTN -------------------------------------
-		bx4 += (bw1 + bgap);
-		if (GUI.Button (new Rect (bx4, by4, bw1, bh1), "", "InGameRestartBtn"))
+		bx += (bw + bgap);
+		if (GUI.Button (new Rect (bx, by, bw, bh), "", "InGameRestartBtn"))
 		{
 			Managers.Audio.PlayBtnStartSound ();
 			GameEventManager.TriggerRestart ();
 		}
 		
 		// ADVANCE LEVEL BTN -------------------------------------
-		bx4 += (bw1 + bgap);
-		if (GUI.Button (new Rect (bx4, by4, bw1, bh1), "", "InGameProceedBtn"))
+		bx += (bw + bgap);
+		if (GUI.Button (new Rect (bx, by, bw, bh), "", "InGameProceedBtn"))
 		{
 			Managers.Audio.PlayBtnAdvanceLevelSound ();
 			Managers.Screen.AdvanceGameScreen ();
