@@ -33,7 +33,7 @@ public class CharacterSelectionScreen : GenericScreen
     #region in-game object
     //  Character Selection
     private int _charIndex;
-    private int _maxCharIndex;
+    private int _charCount;
 
     private CharacterData _charData;
 
@@ -59,7 +59,7 @@ public class CharacterSelectionScreen : GenericScreen
     private UITextInstance backButtonText;
     private UITextInstance playButtonText;
     private UITextInstance unlockButtonText;
-    private UITextInstance unlockButtonText2;
+    private UITextInstance lockedMessageText;
 
     #region in-game properties
 
@@ -135,13 +135,13 @@ public class CharacterSelectionScreen : GenericScreen
         
         _spawnHolderObject = panel.transform.FindChild("CharacterHolder").gameObject;
 
-        // The saved id is used directly as a list index; it must lie in 0.._maxCharIndex-1, since
+        // The saved id is used directly as a list index; it must lie in 0.._charCount-1, since
         // ValidateIndex is not applied on load.
         _charIndex = Managers.Settings.LoadCharacterModelId();
 
         // Count, not last index: ValidateIndex wraps at this value, so an empty list gives 0 and
         // GetCharData would throw.
-        _maxCharIndex = Managers.Data.Characters.items.Count;
+        _charCount = Managers.Data.Characters.items.Count;
 
         GetCharData();
 
@@ -152,7 +152,7 @@ public class CharacterSelectionScreen : GenericScreen
     {
         float left_width = (Screen.width) * 0.55f;
 
-        UIText screenNameTextObj = new UIText(Managers.Screen.textToolkit, "action_font", "action_font.png");
+        UIText actionFont = new UIText(Managers.Screen.textToolkit, "action_font", "action_font.png");
 
         backButton = UIButton.create(Managers.Screen.buttonsToolkit, "close.png", "close_highlighted.png", 0, 0);
         backButton.highlightedTouchOffsets = new UIEdgeOffsets(30);
@@ -160,10 +160,10 @@ public class CharacterSelectionScreen : GenericScreen
         backButton.pixelsFromTopLeft(0, 0);
         backButton.onTouchUp += HandleBackButton_onTouchUp;
 
-        backButtonText = screenNameTextObj.addTextInstance(Managers.LocalizationText.Get("back_label"), 0, 0, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        backButtonText = actionFont.addTextInstance(Managers.LocalizationText.Get("back_label"), 0, 0, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         backButtonText.pixelsFromTopLeft(0 + (int)(backButton.height) + 20, 0 + (int)(backButton.width * 0.5f - backButtonText.width * 0.5f));
 
-        screenNameText = screenNameTextObj.addTextInstance(Managers.LocalizationText.Get("select_char_label"), 0, 0, 0.32f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        screenNameText = actionFont.addTextInstance(Managers.LocalizationText.Get("select_char_label"), 0, 0, 0.32f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         screenNameText.pixelsFromTopRight((int)(backButton.height * 0.3f), 20);
 
         playButton = UIButton.create(Managers.Screen.buttonsToolkit, "play.png", "play_highlighted.png", 0, 0);
@@ -172,7 +172,7 @@ public class CharacterSelectionScreen : GenericScreen
         playButton.pixelsFromBottomRight(20, 20);
         playButton.onTouchUp += HandlePlayButton_onTouchUp;
 
-        playButtonText = screenNameTextObj.addTextInstance(Managers.LocalizationText.Get("play_label"), 0, 0, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        playButtonText = actionFont.addTextInstance(Managers.LocalizationText.Get("play_label"), 0, 0, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         playButtonText.pixelsFromBottomRight(20 + (int)(playButton.height) + 20, 20 + (int)(playButton.width * 0.5f - playButtonText.width * 0.5f));
 
 
@@ -182,13 +182,13 @@ public class CharacterSelectionScreen : GenericScreen
         unlockButton.pixelsFromBottomRight(20, 20);
         unlockButton.onTouchUp += HandleUnlockButton_onTouchUp;
 
-        unlockButtonText = screenNameTextObj.addTextInstance(Managers.LocalizationText.Get("shop_title_label"), 0, 0, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        unlockButtonText = actionFont.addTextInstance(Managers.LocalizationText.Get("shop_title_label"), 0, 0, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         unlockButtonText.pixelsFromBottomRight(20 + (int)(unlockButton.height) + 20, 20 + (int)(unlockButton.width * 0.5f - unlockButtonText.width * 0.5f));
 
-        unlockButtonText2 = screenNameTextObj.addTextInstance(Managers.LocalizationText.Get("char_locked_msg_label"), 0,0, 0.13f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        lockedMessageText = actionFont.addTextInstance(Managers.LocalizationText.Get("char_locked_msg_label"), 0,0, 0.13f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         // Places the locked message below center, shifted left by the panel offset plus a further
         // 1.8% of width; on a 1000 px wide screen that is about -118 + 20 = -98 px.
-        unlockButtonText2.pixelsFromCenter((int)(Screen.height * 0.26f), 20 + (int)(-(panel_x_from_center_percent + 0.018f) * Screen.width));
+        lockedMessageText.pixelsFromCenter((int)(Screen.height * 0.26f), 20 + (int)(-(panel_x_from_center_percent + 0.018f) * Screen.width));
 
         prevButton = UIButton.create(Managers.Screen.buttonsToolkit, "arrow_white_red_left.png", "arrow_white_red_left_highlighted.png", 0, 0);
         prevButton.highlightedTouchOffsets = new UIEdgeOffsets(30);
@@ -225,7 +225,7 @@ public class CharacterSelectionScreen : GenericScreen
         unlockButton.destroy();
 
         unlockButtonText.destroy();
-        unlockButtonText2.destroy();
+        lockedMessageText.destroy();
 
         screenNameText.destroy();
     }
@@ -352,7 +352,7 @@ public class CharacterSelectionScreen : GenericScreen
 
             unlockButton.hidden = false;
             unlockButtonText.hidden = false;
-            unlockButtonText2.hidden = false;
+            lockedMessageText.hidden = false;
         }
         else
         {
@@ -361,7 +361,7 @@ public class CharacterSelectionScreen : GenericScreen
 
             unlockButton.hidden = true;
             unlockButtonText.hidden = true;
-            unlockButtonText2.hidden = true;
+            lockedMessageText.hidden = true;
         }
     }
 
@@ -471,13 +471,13 @@ public class CharacterSelectionScreen : GenericScreen
     {
         // Wraps around in both directions: past the last goes to 0, below 0 goes to the last
         // index.
-        if (_charIndex >= _maxCharIndex)
+        if (_charIndex >= _charCount)
         {
             _charIndex = 0;
         }
         else if (_charIndex < 0)
         {
-            _charIndex = _maxCharIndex - 1;
+            _charIndex = _charCount - 1;
         }
     }
     
