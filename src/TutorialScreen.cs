@@ -87,10 +87,10 @@ public class TutorialScreen : MonoBehaviour
 		labelText2 = Managers.Screen.textType1.addTextInstance (string.Empty + msg2, 0, 0, 0.25f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center,  UITextVerticalAlignMode.Middle);
 		
 		float x, y;
-		// The right offset is based on height and the bottom offset on width plus height; on
+		// The bottom offset is based on height and the side offset on width plus height; on
 		// 1920x1080 these come to about 75.6 and 322 pixels.
-		float right_border_offset = Screen.height * 0.07f;
-		float bottom_border_offset = Screen.width * 0.14f + Screen.height * 0.05f;
+		float bottom_border_offset = Screen.height * 0.07f;
+		float side_border_offset = Screen.width * 0.14f + Screen.height * 0.05f;
         
 		switch (type){
 		case TutorialMsgType.AllCentered:
@@ -100,20 +100,20 @@ public class TutorialScreen : MonoBehaviour
 			break;
 		case TutorialMsgType.TopCentered_BottomRight:
 			x = (Screen.width - labelText1.width) * 0.5f;
-			y = right_border_offset + labelText2.height;
-			labelText2.pixelsFromBottomRight ((int)y, (int)bottom_border_offset);
+			y = bottom_border_offset + labelText2.height;
+			labelText2.pixelsFromBottomRight ((int)y, (int)side_border_offset);
 			break;
 		case TutorialMsgType.TopCentered_BottomLeft:
 			x = (Screen.width * 0.40f + Screen.width - labelText1.width) * 0.7f;
-			y = right_border_offset + labelText2.height;
-			labelText2.pixelsFromBottomLeft ((int)y, (int)bottom_border_offset);
+			y = bottom_border_offset + labelText2.height;
+			labelText2.pixelsFromBottomLeft ((int)y, (int)side_border_offset);
 			break;
 		// Multiplying the height by 1.0 makes this case place text the same way as
 		// TopCentered_BottomLeft.
 		case TutorialMsgType.TopCentered_BottomLeft_Multiline:
 			x = (Screen.width * 0.40f + Screen.width - labelText1.width) * 0.7f;
-			y = right_border_offset + labelText2.height * 1.0f;
-			labelText2.pixelsFromBottomLeft ((int)y, (int)bottom_border_offset);
+			y = bottom_border_offset + labelText2.height * 1.0f;
+			labelText2.pixelsFromBottomLeft ((int)y, (int)side_border_offset);
 			break;
 		}
 	}
