@@ -108,7 +108,7 @@ public class SettingsScreen : GenericScreen
 
     private void DrawWindow()
     {
-        UIText textToolkit = new UIText(Managers.Screen.textToolkit, "action_font", "action_font.png");
+        UIText actionFont = new UIText(Managers.Screen.textToolkit, "action_font", "action_font.png");
 
         aboutButton = UIButton.create(Managers.Screen.buttonsToolkit, "about.png", "about_highlighted.png", 0, 0);
         aboutButton.highlightedTouchOffsets = new UIEdgeOffsets(30);
@@ -116,7 +116,7 @@ public class SettingsScreen : GenericScreen
         aboutButton.pixelsFromTopLeft(20, 20);
         aboutButton.onTouchUp += HandleAboutCreditsButtononTouchUp;
 
-        aboutText = textToolkit.addTextInstance(Managers.LocalizationText.Get("about_credits_window_title"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        aboutText = actionFont.addTextInstance(Managers.LocalizationText.Get("about_credits_window_title"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         // Labels sit one button height plus 20 pixels below the button's 20-pixel margin, and are
         // centred under it by shifting half the button width minus half the text width.
         aboutText.pixelsFromTopLeft((int)(20f + (int)(aboutButton.height + 20f)), 20 + (int)((aboutButton.width * 0.5f) - (aboutText.width * 0.5f)));
@@ -127,7 +127,7 @@ public class SettingsScreen : GenericScreen
         playButton.pixelsFromBottomRight(20, 20);
         playButton.onTouchUp += HandlePlayButton_onTouchUp;
 
-        playText = textToolkit.addTextInstance(Managers.LocalizationText.Get("play_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        playText = actionFont.addTextInstance(Managers.LocalizationText.Get("play_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         playText.pixelsFromBottomRight((int)(20f + (int)(playButton.height + 20f)), 20 + (int)((playButton.width * 0.5f) - (playText.width * 0.5f)));
 
         shopButton = UIButton.create(Managers.Screen.buttonsToolkit, "shop_btn.png", "shop_btn_highlited.png", 0, 0);
@@ -136,13 +136,13 @@ public class SettingsScreen : GenericScreen
         shopButton.pixelsFromTopRight (20, 20);
         shopButton.onTouchUp += HandleShopButtononTouchUp;
 
-        shopText = textToolkit.addTextInstance(Managers.LocalizationText.Get("shop_title_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        shopText = actionFont.addTextInstance(Managers.LocalizationText.Get("shop_title_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         shopText.pixelsFromTopRight((int)(20f + (int)(shopButton.height + 20f)), 20 + (int)((shopButton.width * 0.5f) - (shopText.width * 0.5f)));
 
         
         
 
-        settingsLabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("settings_window_title"), 0f, 0f, 0.4f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        settingsLabelText = actionFont.addTextInstance(Managers.LocalizationText.Get("settings_window_title"), 0f, 0f, 0.4f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         // The title is offset down by its own height and nudged left by 4% of the screen width.
         settingsLabelText.pixelsFromTop(0 + (int)(settingsLabelText.height ), -(int)(Screen.width * 0.04f));
 
@@ -156,7 +156,7 @@ public class SettingsScreen : GenericScreen
         // sit at 20 + (space + 20) * buttonNumber from the bottom.
         float space = (((Screen.height * 0.9f) / 13f) * 0.9f) * Managers.Screen.scaleToResolution;
 
-        audioLabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("audio_label"), 0f, 0f, 0.25f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        audioLabelText = actionFont.addTextInstance(Managers.LocalizationText.Get("audio_label"), 0f, 0f, 0.25f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         audioLabelText.pixelsFromBottomLeft((int)(20 + ((space + 20f) * buttonNumber)), (int)(Screen.width * 0.10f));
 
         bool isEnabled;
@@ -190,7 +190,7 @@ public class SettingsScreen : GenericScreen
         buttonNumber = 4.2F;
         buttonNumber -= 0.4F;
 
-        volumeLabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("volume_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        volumeLabelText = actionFont.addTextInstance(Managers.LocalizationText.Get("volume_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         volumeLabelText.pixelsFromBottomLeft((int)(20 + ((space + 20f) * buttonNumber)), (int)(Screen.width * 0.10f));
 
         float volume = Managers.Settings.LoadGameSettings_AudioVolume();
@@ -214,13 +214,13 @@ public class SettingsScreen : GenericScreen
         buttonNumber = 2.7F;
         buttonNumber -= 0.4F;
 
-        graphicsLabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("graphics_label"), 0f, 0f, 0.25f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        graphicsLabelText = actionFont.addTextInstance(Managers.LocalizationText.Get("graphics_label"), 0f, 0f, 0.25f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         graphicsLabelText.pixelsFromBottomLeft((int)(20 + ((space + 20f) * buttonNumber)), (int)(Screen.width * 0.10f));
 
         buttonNumber = 2.2F;
         buttonNumber -= 0.4F;
 
-        qualityLabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("quality_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        qualityLabelText = actionFont.addTextInstance(Managers.LocalizationText.Get("quality_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         qualityLabelText.pixelsFromBottomLeft((int)(20 + ((space + 20f) * buttonNumber)), (int)(Screen.width * 0.10f));
 
         int quality = Managers.Settings.LoadGameSettings_GraphicsQuality();
@@ -251,26 +251,26 @@ public class SettingsScreen : GenericScreen
         // selected whenever either is toggled.
         graphicsToggleButton[quality].selected = true;
 
-        graphicsToggle1LabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("ToggleQuality1"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        graphicsToggle1LabelText = actionFont.addTextInstance(Managers.LocalizationText.Get("ToggleQuality1"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         // Each quality label is lowered by a quarter of its height to line up with the toggle, and
         // shifted right by 60% of its own width from the toggle's left edge.
         graphicsToggle1LabelText.pixelsFromBottomLeft(
             (int)(-graphicsToggle1LabelText.height *0.25f + (45 + (int)((space + 20f) * buttonNumber))),
             (int)((graphicsToggle1LabelText.width * 0.6f) + (Screen.width * 0.35f)));
 
-        graphicsToggle2LabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("ToggleQuality3"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        graphicsToggle2LabelText = actionFont.addTextInstance(Managers.LocalizationText.Get("ToggleQuality3"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         graphicsToggle2LabelText.pixelsFromBottomLeft((int)(-graphicsToggle2LabelText.height * 0.25f + (45 + (int)((space + 20f) * buttonNumber))), (int)((graphicsToggle2LabelText.width * 0.6f) + (Screen.width * 0.35f + graphicsToggleButton[0].width + 1f)));
 
         buttonNumber = 1f;
         buttonNumber -= 0.4F;
 
-        controlsLabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("controls_label"), 0f, 0f, 0.25f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        controlsLabelText = actionFont.addTextInstance(Managers.LocalizationText.Get("controls_label"), 0f, 0f, 0.25f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         controlsLabelText.pixelsFromBottomLeft((int)(20 + ((space + 20f) * buttonNumber)), (int)(Screen.width * 0.10f));
 
         buttonNumber = 0.5F;
         buttonNumber -= 0.4F;
 
-        controlNavLabelText = textToolkit.addTextInstance(Managers.LocalizationText.Get("control_nav_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+        controlNavLabelText = actionFont.addTextInstance(Managers.LocalizationText.Get("control_nav_label"), 0f, 0f, 0.2f * Managers.Screen.scaleToResolution, 1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
         controlNavLabelText.pixelsFromBottomLeft((int)(20 + ((space + 20f) * buttonNumber)), (int)(Screen.width * 0.10f));
 
         bool invert;
@@ -291,10 +291,10 @@ public class SettingsScreen : GenericScreen
         buttonNumber -= 0.4F;
         buttonNumber -= 1;
 
-        bool left;
+        bool isPortuguese;
         // Language 1 maps to the toggle's selected state and 0 to unselected; ChangeLanguage
         // writes back only these two values.
-        left = Managers.Settings.LoadLanguage() == 1;
+        isPortuguese = Managers.Settings.LoadLanguage() == 1;
         languageToggleButton = UIToggleButton.create(Managers.Screen.buttonsToolkit, "language_en.png", "language_pt.png", "language_pt.png", 0, 0);
         languageToggleButton.scale = Vector3.one * 0.5F * Managers.Screen.scaleToResolution;
         languageToggleButton.pixelsFromBottomLeft((int)(45 + ((space + 20f) * buttonNumber)), (int)(Screen.width * 0.44f));
@@ -303,7 +303,7 @@ public class SettingsScreen : GenericScreen
             Managers.Audio.PlayBtnSound();
             ChangeLanguage(newValue);
         };
-        languageToggleButton.selected = left;
+        languageToggleButton.selected = isPortuguese;
     }
 
     // ------------------------------------------
