@@ -106,36 +106,35 @@ public class OutOfCoinsScreen : GenericScreen
 	
 	void DrawModalDialogWindow(int windowID)
 	{
-		// The names are crossed: w holds the window height and h holds the width, and every layout
-		// figure below is scaled accordingly.
-		float w = modalWindowRect.height;
-		float h = modalWindowRect.width;
+		// Every layout figure below is scaled from windowHeight or windowWidth as named.
+		float windowHeight = modalWindowRect.height;
+		float windowWidth = modalWindowRect.width;
 		
-		float bankWidth = w * 0.135f;
+		float bankWidth = windowHeight * 0.135f;
 		float bankHeight = bankWidth * 0.45f;
 		
-		float bankBtnUpY = w * 0.66f;
+		float bankBtnUpY = windowHeight * 0.66f;
 		
-		float messageOffsetY = w * 0.03f;
+		float messageOffsetY = windowHeight * 0.03f;
 		
 		// The balance row sits at 0.81 of the window height (0.66 + 0.03 + 0.12).
-		float messageY = bankBtnUpY + messageOffsetY + w * 0.12f;
+		float messageY = bankBtnUpY + messageOffsetY + windowHeight * 0.12f;
 		
-		float bankIconOffsetX = h * 0.12f;
+		float bankIconOffsetX = windowWidth * 0.12f;
 		// One icon, a gap of half the icon's height, then a label 1.5 icons wide; with bankWidth
 		// 100 that is 100 + 22.5 + 150 = 272.5.
 		float bankStatusTotalWidth = bankWidth + bankHeight * 0.5f + bankWidth * 1.5f;
 		float bankPartition;
 		
 		// Show Gold Status
-		bankPartition = h * 0.57f - bankStatusTotalWidth - bankIconOffsetX * 0.5f;
+		bankPartition = windowWidth * 0.57f - bankStatusTotalWidth - bankIconOffsetX * 0.5f;
 		GUI.Label(new Rect(bankPartition, messageY, bankWidth, bankWidth), 
 		          string.Empty, "Shopping_GoldIcon");
 		Rect bankStatusGoldRect = new Rect(bankPartition + bankHeight * 0.5f + bankWidth, messageY, bankWidth * 1.5f, bankWidth);
 		GUI.Label(bankStatusGoldRect, bankStatus_gold, "Promotion_BankStatus");
 		
 		// Show Pearl Status
-		bankPartition = h * 0.57f + bankIconOffsetX * 0.5f;
+		bankPartition = windowWidth * 0.57f + bankIconOffsetX * 0.5f;
 		GUI.Label(new Rect(bankPartition, messageY, bankWidth, bankWidth),
 				  string.Empty, "Shopping_PearlIcon");
 		Rect bankStatusPearlRect = new Rect(bankPartition + bankHeight * 0.5f + bankWidth, messageY, bankWidth * 1.5f, bankWidth);
