@@ -13,12 +13,12 @@ public class OutOfCoinsScreen : GenericScreen
 	private GameObject panel;
 	private UIButton playButton;
 	private UIButton shopButton;
-	private UIButton imgBtn1;
+	private UIButton treasureButton;
 	private UITextInstance playText;
 	private UITextInstance shopButtonText;
 	private UITextInstance windowTitleLabelText;
 	private UITextInstance windowMsgLabelText;
-	private UITextInstance imgBtn1Text;
+	private UITextInstance treasureButtonText;
 	private UISprite bgWindow;
 	private UIAnimation bgWindowAnim;
 	private UIAnimation shopButtonAnim;
@@ -148,7 +148,7 @@ public class OutOfCoinsScreen : GenericScreen
 		bankStatus_gold = Utils.IntToString(Managers.Settings.LoadBankStatus_Gold());
 		bankStatus_pearl = Utils.IntToString(Managers.Settings.LoadBankStatus_Pearls());
 		
-		UIText textTool1 = new UIText(Managers.Screen.textToolkit, "action_font", "action_font.png");
+		UIText actionFont = new UIText(Managers.Screen.textToolkit, "action_font", "action_font.png");
 		
 		// Create play button
 		playButton = UIButton.create( Managers.Screen.buttonsToolkit, "play.png", "play_highlighted.png" );
@@ -157,7 +157,7 @@ public class OutOfCoinsScreen : GenericScreen
 		playButton.pixelsFromBottomRight((int)(20f), (int)(20f));
 		playButton.onTouchUp += HandlePlayButton_onTouchUp;
 		
-		playText = textTool1.addTextInstance( Managers.LocalizationText.Get("play_label"),
+		playText = actionFont.addTextInstance( Managers.LocalizationText.Get("play_label"),
 			0f, 0f, 0.200f * Managers.Screen.scaleToResolution, 1, Color.white,
 			UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		// The label sits one button height plus 20 pixels above the button and is centred over it
@@ -173,7 +173,7 @@ public class OutOfCoinsScreen : GenericScreen
 		shopButton.pixelsFromCenter(-(int)((Screen.height * 0.5f - shopButton.height*0.5f) - 10f), (int)((Screen.width * 0.5f - shopButton.width*0.5f) - 10f) );
 		shopButton.onTouchUp += HandleShopButtononTouchUp;
 		
-		shopButtonText = textTool1.addTextInstance(Managers.LocalizationText.Get("shop_title_label"),
+		shopButtonText = actionFont.addTextInstance(Managers.LocalizationText.Get("shop_title_label"),
 			0f, 0f, 0.200f * Managers.Screen.scaleToResolution, 1, Color.white, 
 			UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
 		shopButtonText.pixelsFromTopRight(20 + (int)shopButton.height + 20, 20 + (int)(shopButton.width*0.5f - shopButtonText.width*0.5f));
@@ -183,7 +183,7 @@ public class OutOfCoinsScreen : GenericScreen
 		
 		
 		// Draw the Window
-		windowTitleLabelText = textTool1.addTextInstance( Managers.LocalizationText.Get("out_of_coins_window_title"),
+		windowTitleLabelText = actionFont.addTextInstance( Managers.LocalizationText.Get("out_of_coins_window_title"),
 			0f, 0f, 0.364f * Managers.Screen.scaleToResolution, 1, Color.white, 
 			UITextAlignMode.Center, UITextVerticalAlignMode.Middle );
 		windowTitleLabelText.pixelsFromTop((int)(0f + windowTitleLabelText.height), -(int)(Screen.width * 0.04f));
@@ -198,19 +198,19 @@ public class OutOfCoinsScreen : GenericScreen
 		bgWindowAnim = bgWindow.scaleFromTo(0.25f, bgWindowScaleFrom, bgWindowScaleTo, Easing.Sinusoidal.easeOut);
 		bgWindowAnim.autoreverse = true;
 		
-		windowMsgLabelText = textTool1.addTextInstance( Managers.LocalizationText.Get("out_of_coins_window_message"),
+		windowMsgLabelText = actionFont.addTextInstance( Managers.LocalizationText.Get("out_of_coins_window_message"),
 			0f, 0f, 0.1364f * Managers.Screen.scaleToResolution, 0, Color.grey, 
 			UITextAlignMode.Center, UITextVerticalAlignMode.Middle );
 		windowMsgLabelText.pixelsFromBottom((int)(Screen.height * 0.32f), -(int)(Screen.width * 0.04f));
 		
 		float rightPlaneWidth = Screen.width * 0.46f;
 		
-		imgBtn1 = UIButton.create(Managers.Screen.tutorialToolkit, "treasure.png", "treasure.png" );
-		imgBtn1.highlightedTouchOffsets = new UIEdgeOffsets(30);
-		imgBtn1.scale = new Vector3(0.55f, 0.55f, 0.55f) * Managers.Screen.scaleToResolution;
-		imgBtn1.pixelsFromBottom((int)(Screen.height * 0.40f), -(int)(Screen.width*0.5f - rightPlaneWidth));
+		treasureButton = UIButton.create(Managers.Screen.tutorialToolkit, "treasure.png", "treasure.png" );
+		treasureButton.highlightedTouchOffsets = new UIEdgeOffsets(30);
+		treasureButton.scale = new Vector3(0.55f, 0.55f, 0.55f) * Managers.Screen.scaleToResolution;
+		treasureButton.pixelsFromBottom((int)(Screen.height * 0.40f), -(int)(Screen.width*0.5f - rightPlaneWidth));
 		// The treasure image opens the shop like the shop button does.
-		imgBtn1.onTouchUp += HandleShopButtononTouchUp;
+		treasureButton.onTouchUp += HandleShopButtononTouchUp;
 	}
 	
 	/// <summary>
@@ -245,12 +245,12 @@ public class OutOfCoinsScreen : GenericScreen
 		
 		bgWindow.destroy();
 		
-		imgBtn1.onTouchUp -= HandleShopButtononTouchUp;
-		imgBtn1.destroy();
+		treasureButton.onTouchUp -= HandleShopButtononTouchUp;
+		treasureButton.destroy();
 		
-		if(imgBtn1Text != null)
+		if(treasureButtonText != null)
 		{
-			imgBtn1Text.destroy();
+			treasureButtonText.destroy();
 		}
 	}
 	
