@@ -347,21 +347,21 @@ public class PlayerPrefsManager : MonoBehaviour
 	/// </summary>
 	public bool IsStageLocked(int _worldIndex, int _stageIndex)
 	{
-		int currentWorldIndex = LoadWorldProgressIndex();
-		int currentStageIndex = LoadStageProgressIndex();
+		int unlockedWorldIndex = LoadWorldProgressIndex();
+		int unlockedStageIndex = LoadStageProgressIndex();
 
 
-		if (_worldIndex < currentWorldIndex)
+		if (_worldIndex < unlockedWorldIndex)
 		{
 			return false;
 		}
 
-		if (_worldIndex > currentWorldIndex)
+		if (_worldIndex > unlockedWorldIndex)
 		{
 			return true;
 		}
 
-		if (_stageIndex <= currentStageIndex)
+		if (_stageIndex <= unlockedStageIndex)
 		{
 			return false;
 		}

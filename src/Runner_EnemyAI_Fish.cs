@@ -163,10 +163,10 @@ public class Runner_EnemyAI_Fish : MonoBehaviour
             }
             else
             {
-                Quaternion playerPosition = Quaternion.LookRotation(_target.position - myTransform.position);
+                Quaternion towardLeader = Quaternion.LookRotation(_target.position - myTransform.position);
 
                 // Turns at three times the rate Rotate uses for wandering.
-                myTransform.rotation = Quaternion.Slerp(myTransform.rotation, playerPosition, Time.deltaTime * 3f);
+                myTransform.rotation = Quaternion.Slerp(myTransform.rotation, towardLeader, Time.deltaTime * 3f);
 
                 myTransform.position += (2f * move); // move faster
             }
