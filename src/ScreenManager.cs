@@ -531,9 +531,7 @@ public class ScreenManager : MonoBehaviour
 	{
 		newScreenTransition = Screens.Game;
 		
-		string levelToLoad	= levelNames[1];
-
-		DoLevelTransition(levelToLoad, true);
+		DoLevelTransition(levelNames[1], true);
 	}
 
 	public void AdvanceGameScreen()

@@ -44,15 +44,12 @@ public class SettingsScreen : GenericScreen
         isEnabled = Managers.Settings.LoadGameSettings_IsSFXEnabled();
         Managers.Audio.SetSFXEnabled(isEnabled);
 
-        float volume = Managers.Settings.LoadGameSettings_AudioVolume();
-        AudioListener.volume = volume;
+        AudioListener.volume = Managers.Settings.LoadGameSettings_AudioVolume();
 
-        int quality = Managers.Settings.LoadGameSettings_GraphicsQuality();
-        Utils.SetQualityLevel(quality);
+        Utils.SetQualityLevel(Managers.Settings.LoadGameSettings_GraphicsQuality());
 
         // The stored invert flag is pushed into the controls manager's live state.
-        bool invert = Managers.Settings.LoadGameSettings_ControlInvert();
-        Managers.Controls.SetInvert(invert);
+        Managers.Controls.SetInvert(Managers.Settings.LoadGameSettings_ControlInvert());
 
         Managers.LocalizationText.LoadFromSettings(Managers.Settings.LoadLanguage());
     }

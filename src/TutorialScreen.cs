@@ -60,8 +60,7 @@ public class TutorialScreen : MonoBehaviour
         // stepping.
         this.enabled = true;
 
-        Vignetting m = Managers.Camera.mainCamGameObj.GetComponent<Vignetting>();
-        m.enabled = true;
+        Managers.Camera.mainCamGameObj.GetComponent<Vignetting>().enabled = true;
     }
 
 	public void DisplayTextMsg(string msg1, string msg2, TutorialScreen.TutorialMsgType type)
@@ -379,8 +378,7 @@ public class TutorialScreen : MonoBehaviour
     /// </summary>
     public void ForceCloseTutorial()
     {
-        Vignetting m = Managers.Camera.mainCamGameObj.GetComponent<Vignetting>();
-        m.enabled = false;
+        Managers.Camera.mainCamGameObj.GetComponent<Vignetting>().enabled = false;
 
 		
 		//Basic texts
