@@ -389,38 +389,38 @@ public class PlayerAbilitiesManager : MonoBehaviour {
         switch (ability_index)
         {
             case 0:
-                ability_index = 1;  //0 - PlayerAbility.Abilities.Boost;
+                ability_index = (int)PlayerAbility.Abilities.Boost;  //0 - PlayerAbility.Abilities.Boost;
                 break;
             case 1:
-                ability_index = 3;  //1 - PlayerAbility.Abilities.Revive;
+                ability_index = (int)PlayerAbility.Abilities.Revive;  //1 - PlayerAbility.Abilities.Revive;
                 break;
             case 2:
-                ability_index = 4;  //2 - PlayerAbility.Abilities.Shield
+                ability_index = (int)PlayerAbility.Abilities.Shield;  //2 - PlayerAbility.Abilities.Shield
                 break;
             case 3:
-                ability_index = 5;  //3 - PlayerAbility.Abilities.Multiplier;
+                ability_index = (int)PlayerAbility.Abilities.Multiplier;  //3 - PlayerAbility.Abilities.Multiplier;
                 break;
             case 4:
-                ability_index = 7; //4 - Dolphin;
+                ability_index = (int)PlayerAbility.Abilities.Shapeshift_dolphin; //4 - Dolphin;
                 break;
             case 5:
-                ability_index = 9;  //5 - PlayerAbility.Abilities.Magnet;
+                ability_index = (int)PlayerAbility.Abilities.Magnet;  //5 - PlayerAbility.Abilities.Magnet;
                 break;
             case 6:
-                ability_index = 6; //6 - Shark;
+                ability_index = (int)PlayerAbility.Abilities.Shapeshift_shark; //6 - Shark;
                 break;
             case 7:
-                ability_index = 8;  //7 - Piranha;
+                ability_index = (int)PlayerAbility.Abilities.Shapeshift_pirana;  //7 - Piranha;
                 break;
         }
 
         // The shapeshift values need a form prefab. Every other value goes through the plain
         // activation path.
-        if (ability_index == 7)
+        if (ability_index == (int)PlayerAbility.Abilities.Shapeshift_dolphin)
             ActivateAbilityWithPrefab((PlayerAbility.Abilities)ability_index, PlayerAbility.GetDolphinShapeshiftPrefab());
-        else if (ability_index == 6)
+        else if (ability_index == (int)PlayerAbility.Abilities.Shapeshift_shark)
             ActivateAbilityWithPrefab((PlayerAbility.Abilities)ability_index, PlayerAbility.GetSharkShapeshiftPrefab());
-        else if (ability_index == 8)
+        else if (ability_index == (int)PlayerAbility.Abilities.Shapeshift_pirana)
             ActivateAbilityWithPrefab((PlayerAbility.Abilities)ability_index, PlayerAbility.GetPiranhaShapeshiftPrefab());
         else
             ActivateAbility((PlayerAbility.Abilities)ability_index);
